@@ -1,0 +1,326 @@
+using System;
+using System.Net;
+using HtmlAgilityPack;
+using System.Drawing;
+using System.Text.RegularExpressions;
+
+namespace TelescopeMobile.Models.service
+{
+    public class loadItemImage
+    {
+        /// <summary>
+        /// Tries candidate image addresses in a fixed order and returns the first one found, or
+        /// null. An empty name throws when the last character is read.
+        /// </summary>
+        public String imgLink(int _itemRMS , string itemName)
+        {
+
+          
+            // A trailing period is dropped before the name is used in any address.
+            if (itemName.Substring(itemName.Length - 1, 1) == ".")
+            {
+                itemName = itemName.Substring(0,itemName.Length-1);
+            }
+
+            string imgPath = "Https://pharmacy-shop.example/media/catalog/product/1/0/" + _itemRMS + "_mainimage_1.jpg";
+            // A direct image counts only if it loads and is wider than 300 pixels.
+            if (detect_imgPath_validity(imgPath))
+                return imgPath;
+
+            imgPath = "Https://pharmacy-shop.example/media/catalog/product/1/0/" + itemName.Replace(" " , "-") + "_mainimage_1.jpg";
+            if (detect_imgPath_validity(imgPath))
+                return imgPath;
+
+
+
+            // Falls back to the product page and takes its gallery image. Load and parse errors
+            // are swallowed so that the next candidate is tried.
+            var html = "https://www.pharmacy-shop.example/ar/" + _itemRMS;
+            HtmlWeb web = new HtmlWeb();
+            try
+            {
+                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                if (_node != null)
+                    return extract_img_path(_node.OuterHtml.ToString());
+            }
+            catch
+            {
+            }
+
+
+            html = "https://www.pharmacy-shop.example/ar/" + itemName.Replace(" ", "-");
+            try
+            {
+                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                if (_node != null)
+                    return extract_img_path(_node.OuterHtml.ToString());
+            }
+            catch
+            {
+            }
+
+
+            // Each later step rewrites the name into a different slug. Only one pass removes a
+            // doubled hyphen, so runs of three or more hyphens remain.
+            string Please_work = itemName.Replace("&", "");
+            Please_work = Please_work.Replace("/", "-");
+            Please_work = Please_work.Replace(".", "-");
+            Please_work = Please_work.Replace("*", "-");
+            Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
+            Please_work = Please_work.Replace(" ", "-");
+            Please_work = Please_work.Replace("--", "-");
+
+            html = "https://www.pharmacy-shop.example/ar/" + Please_work;
+            try
+            {
+                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                if (_node != null)
+                    return extract_img_path(_node.OuterHtml.ToString());
+            }
+            catch
+            {
+            }
+
+
+            // Differs from the previous step by expanding "H&B " and removing "/" and "+" instead
+            // of turning them into hyphens.
+            string Please_work_harder = itemName.Replace("H&B ", "holland-and-barrett ");
+            Please_work_harder = Please_work_harder.Replace("&", "");
+            Please_work_harder = Please_work_harder.Replace("/", "");
+            Please_work_harder = Please_work_harder.Replace("+", "");
+            Please_work_harder = Please_work_harder.Replace(".", "-");
+            Please_work_harder = Please_work_harder.Replace("*", "-");
+            Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
+            Please_work_harder = Please_work_harder.Replace(" ", "-");
+            Please_work_harder = Please_work_harder.Replace("--", "-");
+
+            html = "https://www.pharmacy-shop.example/ar/" + Please_work_harder;
+
+            try
+            {
+                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                if (_node != null)
+                    return extract_img_path(_node.OuterHtml.ToString());
+            }
+            catch
+            {
+            }
+
+            string Please_god_fix_the_problem = itemName.Replace("H&B ", "holland-and-barrett ");
+            // Here "&" becomes a space, and so a hyphen, instead of being removed.
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("&", " ");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("/", "");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("+", "");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(".", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
+
+            html = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problem;
+            try
+            {
+                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                if (_node != null)
+                    return extract_img_path(_node.OuterHtml.ToString());
+            }
+            catch
+            {
+            }
+
+            return null;
+        }
+
+        private String extract_img_path(string _node)
+        {
+            string _imgPath = null;
+            var start_path = _node.IndexOf("https://", 0);
+            var end_path = _node.IndexOf(".jpg", 0);
+            var end_path2 = _node.IndexOf(".png", 0);
+            if (end_path == -1)
+            {
+                // If neither extension is present, Substring throws. Callers catch this inside
+                // their try blocks.
+                _imgPath = _node.Substring(start_path, end_path2 - start_path) + ".png";
+                return _imgPath;
+            }
+
+            _imgPath = _node.Substring(start_path, end_path - start_path) + ".jpg";
+            return _imgPath;
+        }
+
+        private bool detect_imgPath_validity(string _imgUrl)
+        {
+            try
+            {
+                using (WebClient wc = new WebClient())
+                using (var stream = wc.OpenRead(_imgUrl))
+                {
+                    // The width check needs the full image to be decoded. Any download or decode
+                    // error counts as invalid.
+                    var _width = Image.FromStream(stream).Width;
+                    if (_width > 300)
+                        return true;
+                    return false;
+                }
+            }
+            catch { return false; }
+        }
+
+        /// <summary>
+        /// Same candidate order as imgLink, but for the price text. Returns the first number found
+        /// on a page, or null.
+        /// </summary>
+        public String srchItemPrice(int _itemRMS, string itemName , string itemurl = null)
+        {
+            string price = null;
+            if (itemName.Substring(itemName.Length - 1, 1) == ".")
+            {
+                itemName = itemName.Substring(0, itemName.Length - 1);
+            }
+
+            string imgPath = "https://www.pharmacy-shop.example/ar/" + _itemRMS;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            // When no itemurl is given, the next call loads the same item code page again.
+            if (itemurl != null)
+            {
+                imgPath = itemurl;
+            }
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + itemName.Replace(" ", "-");
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+
+            #region probability 
+            string Please_work = itemName.Replace("&", "");
+            Please_work = Please_work.Replace("/", "-");
+            Please_work = Please_work.Replace(".", "-");
+            Please_work = Please_work.Replace("*", "-");
+            Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
+            Please_work = Please_work.Replace(" ", "-");
+            Please_work = Please_work.Replace("--", "-");
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_work;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            string Please_work_harder = itemName.Replace("&", "");
+            Please_work_harder = Please_work_harder.Replace("/", "");
+            Please_work_harder = Please_work_harder.Replace("+", "");
+            Please_work_harder = Please_work_harder.Replace(".", "-");
+            Please_work_harder = Please_work_harder.Replace("*", "-");
+            Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
+            Please_work_harder = Please_work_harder.Replace(" ", "-");
+            Please_work_harder = Please_work_harder.Replace("--", "-");
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_work_harder;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            // A name without "H&B " produces the same slug as the previous step.
+            string Please_god_fix_the_problem = itemName.Replace("H&B ", "holland-and-barrett ");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("&", "");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("/", "");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("+", "");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(".", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
+            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problem;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            string Please_god_fix_the_problems = itemName.Replace("H&B ", "holland-and-barrett ");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("&", " ");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("/", "");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("+", "");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(".", "-");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("*", "-");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("(refrigerator)", "-refrigerator");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(" ", "-");
+            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("--", "-");
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problems;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+
+            // " Dw " and " Tumbler " are removed only when surrounded by spaces.
+            string Please_god_fix_the_problemss= itemName.Replace(" Dw ", "" );
+            Please_god_fix_the_problemss= Please_god_fix_the_problemss.Replace(" Tumbler ", "" );
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("&", " ");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("/", "");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("+", "");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(".", "-");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("*", "-");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("(refrigerator)", "-refrigerator");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(" ", "-");
+            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("--", "-");
+
+            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problemss;
+            price = _price_from_offer(imgPath);
+            if (price != null) return price;
+
+            #endregion
+            return null;
+        }
+
+        /// <summary>
+        /// Load is outside the try blocks, so a network failure here propagates to the caller.
+        /// </summary>
+        private String _price_from_offer(string _uri)
+        {
+            var web = new HtmlWeb().Load(_uri);
+
+            string _price = null;
+            try
+            {
+                if (web.DocumentNode.SelectSingleNode("//span[@class='price']") == null)
+                    return null;
+            }
+            catch
+            {
+                return null;
+            }
+            try
+            {
+                // When a special price block exists, the old-price value inside the product info
+                // is returned instead.
+                var _specialPrice = web.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//span[@class='special-price']");
+                if (_specialPrice == null)
+                {
+                    // Takes the first price span on the page.
+                    _specialPrice = web.DocumentNode.SelectSingleNode("//span[@class='price']");
+                    _price = _priceNumberOnly(_specialPrice.InnerHtml.ToString());
+                    return _priceNumberOnly(_price);
+                }
+                if (_specialPrice != null)
+                {
+                    _specialPrice = web.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//div[@class='product-info-price']//span[@class='old-price']//span[@class='price']");
+                    _price = _priceNumberOnly(_specialPrice.InnerHtml.ToString());
+                }
+            }
+            catch
+            {
+                return null;
+            }
+            return _price;
+        }
+
+        private string _priceNumberOnly(string _fromSite)
+        {
+
+            string strRegex = @"-?\d+(\.\d+)?";
+            // Returns the first signed decimal number in the text. No match throws, and the
+            // caller's catch turns this into null.
+            return Regex.Matches(_fromSite, strRegex)[0].ToString();
+        }
+    }
+}

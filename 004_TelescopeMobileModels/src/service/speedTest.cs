@@ -1,0 +1,34 @@
+using System;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace TelescopeMobile.Models.service
+{
+    public class speedTest
+    {
+        /// <summary>
+        /// Times one page download and returns kilobytes per second, rounded to two places. Any
+        /// failure returns 0.
+        /// </summary>
+        public async Task<double> CheckInternetSpeed()
+        {
+            try
+            {
+                var webClient = new WebClient();
+
+                var dateTimeOne = DateTime.UtcNow;
+                var byteArrayPage = webClient.DownloadData("http://google.com");
+                var dateTimeTwo = DateTime.UtcNow;
+
+                var speed = Math.Round(
+                    (byteArrayPage.Length / 1024 / ((dateTimeTwo - dateTimeOne).TotalSeconds)) , 2);
+
+                return speed;
+            }
+            catch
+            {
+                return 0;
+            }
+        }
+    }
+}

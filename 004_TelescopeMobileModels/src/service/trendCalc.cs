@@ -1,0 +1,40 @@
+using System;
+
+namespace TelescopeMobile.Models.service
+{
+   public class trendCalc
+    {
+        /// <summary>
+        /// Compares year and month only. It returns 1 before the current month, a fraction up to
+        /// 180 days ahead, and 0 from then on.
+        /// </summary>
+        public double trendFactor(int itemDate)
+        {
+            // Cuts a yyyyMMdd value down to yyyyMM.
+            if (itemDate.ToString().Length > 6)
+            {
+                itemDate = Convert.ToInt32(itemDate.ToString().Substring(0, 6));
+            }
+
+            var _date180 = Convert.ToInt32(new dateToInt().dateToint(180).ToString().Substring(0, 6));
+            var _date21 = Convert.ToInt32(new dateToInt().dateToint(0).ToString().Substring(0, 6));
+            double _inc = 0;
+
+            if (itemDate < _date180)
+            if (itemDate < _date21)
+            {
+                _inc = 1;
+            }
+            else
+            {
+                // Uses the gap between the yyyyMM numbers. For example, 202406 - 202403 = 3, and 3
+                // / 180 gives 0.02.
+                _inc = (_date180 - Convert.ToDouble(itemDate)) / 180;
+            }
+
+            // Rounds to two decimals through text formatting.
+            _inc = Convert.ToDouble(_inc.ToString("F"));
+            return _inc;
+        }
+    }
+}
