@@ -9,7 +9,7 @@ namespace TelescopeMobile.Models.service
         /// Returns the date _days from now as a yyyyMMdd integer. Month 3 and day 5 give the digits
         /// 0305.
         /// </summary>
-        public Int32 dateToint(int _days)
+        public Int32 dateToint(int _days = 0)
         {
             var _strDate =DateTime.Now.AddDays(_days).Year.ToString();
 

@@ -9,6 +9,12 @@ namespace TelescopeMobile.Models.service
     public class loadItemImage
     {
         /// <summary>
+        /// The shop's product pages and its product images.
+        /// </summary>
+        public static string shopUri { get; set; } = "https://www.pharmacy-shop.example/ar/";
+        public static string imageUri { get; set; } = "Https://pharmacy-shop.example/media/catalog/product/1/0/";
+
+        /// <summary>
         /// Tries candidate image addresses in a fixed order and returns the first one found, or
         /// null. An empty name throws when the last character is read.
         /// </summary>
@@ -22,12 +28,12 @@ namespace TelescopeMobile.Models.service
                 itemName = itemName.Substring(0,itemName.Length-1);
             }
 
-            string imgPath = "Https://pharmacy-shop.example/media/catalog/product/1/0/" + _itemRMS + "_mainimage_1.jpg";
+            string imgPath = imageUri + _itemRMS + "_mainimage_1.jpg";
             // A direct image counts only if it loads and is wider than 300 pixels.
             if (detect_imgPath_validity(imgPath))
                 return imgPath;
 
-            imgPath = "Https://pharmacy-shop.example/media/catalog/product/1/0/" + itemName.Replace(" " , "-") + "_mainimage_1.jpg";
+            imgPath = imageUri + itemName.Replace(" " , "-") + "_mainimage_1.jpg";
             if (detect_imgPath_validity(imgPath))
                 return imgPath;
 
@@ -35,7 +41,7 @@ namespace TelescopeMobile.Models.service
 
             // Falls back to the product page and takes its gallery image. Load and parse errors
             // are swallowed so that the next candidate is tried.
-            var html = "https://www.pharmacy-shop.example/ar/" + _itemRMS;
+            var html = shopUri + _itemRMS;
             HtmlWeb web = new HtmlWeb();
             try
             {
@@ -48,7 +54,7 @@ namespace TelescopeMobile.Models.service
             }
 
 
-            html = "https://www.pharmacy-shop.example/ar/" + itemName.Replace(" ", "-");
+            html = shopUri + itemName.Replace(" ", "-");
             try
             {
                 var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
@@ -70,7 +76,7 @@ namespace TelescopeMobile.Models.service
             Please_work = Please_work.Replace(" ", "-");
             Please_work = Please_work.Replace("--", "-");
 
-            html = "https://www.pharmacy-shop.example/ar/" + Please_work;
+            html = shopUri + Please_work;
             try
             {
                 var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
@@ -94,7 +100,7 @@ namespace TelescopeMobile.Models.service
             Please_work_harder = Please_work_harder.Replace(" ", "-");
             Please_work_harder = Please_work_harder.Replace("--", "-");
 
-            html = "https://www.pharmacy-shop.example/ar/" + Please_work_harder;
+            html = shopUri + Please_work_harder;
 
             try
             {
@@ -117,7 +123,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
 
-            html = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problem;
+            html = shopUri + Please_god_fix_the_problem;
             try
             {
                 var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
@@ -179,7 +185,7 @@ namespace TelescopeMobile.Models.service
                 itemName = itemName.Substring(0, itemName.Length - 1);
             }
 
-            string imgPath = "https://www.pharmacy-shop.example/ar/" + _itemRMS;
+            string imgPath = shopUri + _itemRMS;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -191,7 +197,7 @@ namespace TelescopeMobile.Models.service
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + itemName.Replace(" ", "-");
+            imgPath = shopUri + itemName.Replace(" ", "-");
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -205,7 +211,7 @@ namespace TelescopeMobile.Models.service
             Please_work = Please_work.Replace(" ", "-");
             Please_work = Please_work.Replace("--", "-");
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_work;
+            imgPath = shopUri + Please_work;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -218,7 +224,7 @@ namespace TelescopeMobile.Models.service
             Please_work_harder = Please_work_harder.Replace(" ", "-");
             Please_work_harder = Please_work_harder.Replace("--", "-");
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_work_harder;
+            imgPath = shopUri + Please_work_harder;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -233,7 +239,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problem;
+            imgPath = shopUri + Please_god_fix_the_problem;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -247,7 +253,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(" ", "-");
             Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("--", "-");
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problems;
+            imgPath = shopUri + Please_god_fix_the_problems;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 
@@ -264,7 +270,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(" ", "-");
             Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("--", "-");
 
-            imgPath = "https://www.pharmacy-shop.example/ar/" + Please_god_fix_the_problemss;
+            imgPath = shopUri + Please_god_fix_the_problemss;
             price = _price_from_offer(imgPath);
             if (price != null) return price;
 

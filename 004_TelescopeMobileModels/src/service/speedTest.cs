@@ -7,6 +7,11 @@ namespace TelescopeMobile.Models.service
     public class speedTest
     {
         /// <summary>
+        /// The page that is timed.
+        /// </summary>
+        public static string speedUri { get; set; } = "http://google.com";
+
+        /// <summary>
         /// Times one page download and returns kilobytes per second, rounded to two places. Any
         /// failure returns 0.
         /// </summary>
@@ -17,7 +22,7 @@ namespace TelescopeMobile.Models.service
                 var webClient = new WebClient();
 
                 var dateTimeOne = DateTime.UtcNow;
-                var byteArrayPage = webClient.DownloadData("http://google.com");
+                var byteArrayPage = webClient.DownloadData(speedUri);
                 var dateTimeTwo = DateTime.UtcNow;
 
                 var speed = Math.Round(
