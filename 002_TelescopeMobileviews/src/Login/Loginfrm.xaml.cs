@@ -122,6 +122,8 @@ namespace TelescopeMobile.views.Login
                     {
                         BaseUri.st_code = BaseUri.authModelApp.store_id;
                         BaseUri.ph_code = BaseUri.authModelApp.emp_id;
+                        BaseUri.store_meta_data = BaseUri.authModelApp.store_meta_data;
+                        BaseUri.st_Name = BaseUri.store_meta_data.store_name;
 
                         await Navigation.PushAsync(new views.introfolder.mainFrm());
                     }

@@ -4,7 +4,6 @@ using SkiaSharp;
 using System;
 using TelescopeMobile.Models;
 using TelescopeMobile.services;
-using TelescopeMobile.views.category;
 using TelescopeMobile.views.recall;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using TelescopeMobile.Models.service;
 using TelescopeMobile.services;
-using TelescopeMobile.services.globalClass;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
@@ -366,7 +365,7 @@ namespace TelescopeMobile.views.expArchive
                         }
 
                         //retrieve category
-                        txt_catype.Text = new catNameReturn().getCatName(shelf_data.category);
+                        txt_catype.Text = new db.Service.catName().get_CatName(shelf_data.category);
 
                         //update date
                         txt_updateDate.Text = "Last update: " + shelf_data.update_date.ToString();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelescopeMobile.services;
+using BaseUri = insuServicePrj.service.BaseUri;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,22 +1,17 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelescopeMobile.Services;
 using ZXing.Mobile;
 using System.Net.Http;
 using ZXing.Common;
-using TelescopeMobile.HelperClasses;
 using Microcharts;
 using SkiaSharp;
 using CsvHelper;
 using Newtonsoft.Json;
-using TelescopeMobile.Helpers;
 using TelescopeMobile.views.introfolder;
 
 namespace TelescopeMobile.views.introfolder
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-  
     public partial class mainFrm : ContentPage
     {
         /// <summary>
@@ -70,18 +65,6 @@ namespace TelescopeMobile.views.introfolder
         Button btn_prntOpx;
         StackLayout stack_opex;
         ListView List_storesopx;
-
-        /// <summary>
-        /// Only lays the page out; counts, trend and opex lists start empty or hidden and are
-        /// filled elsewhere.
-        /// </summary>
-        public mainFrm()
-        {
-            InitializeComponent();
-            // Runs after InitializeComponent because jalvelix_img_logo is null until that method
-            // creates it.
-            jalvelix_img_logo.Source = ImageSource.FromResource("TelescopeMobile.images.nahdilogo.png");
-        }
 
         /// <summary>
         /// Builds the page in code instead of from XAML; every control field above is assigned
@@ -401,7 +384,7 @@ namespace TelescopeMobile.views.introfolder
             List_trendItems = new ListView
             {
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new TrendItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(CreateItemCell)
             };
 
             stack_trend = new Frame
@@ -488,7 +471,7 @@ namespace TelescopeMobile.views.introfolder
             List_storesopx = new ListView
             {
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new StoreOpexItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(LoadDataTemplate)
             };
 
             stack_opex = new StackLayout

@@ -8,10 +8,8 @@ using Xamarin.Essentials;
 using Newtonsoft.Json;
 using TelescopeMobile.Models;
 using System.Collections.Generic;
-using TelescopeMobile.Models.archive;
 using TelescopeMobile.Models.msg;
 using Microcharts;
-using TelescopeMobile.seviceMap.archive;
 using TelescopeMobile.Models.service;
 using System.Linq;
 using System.Threading.Tasks;
@@ -23,7 +21,6 @@ namespace TelescopeMobile.views.introfolder
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class mainFrm : ContentPage
     {
-        private List<listStore_obj> list_topStoreQTY = new List<listStore_obj>();
         List<archiveItems_WithImage> _loadTOPTREndList = new List<archiveItems_WithImage>();
 
         public mainFrm()

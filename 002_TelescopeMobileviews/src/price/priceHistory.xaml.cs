@@ -13,7 +13,6 @@ using TelescopeMobile.Models;
 using TelescopeMobile.Models.service;
 using Xamarin.Essentials;
 using CsvHelper;
-using TelescopeMobile.Models.apiObject;
 
 namespace TelescopeMobile.views.price
 {

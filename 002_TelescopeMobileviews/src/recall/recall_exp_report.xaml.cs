@@ -8,9 +8,6 @@ using TelescopeMobile.Models;
 
 using TelescopeMobile.services;
 
-using TelescopeMobile.Models.DataTable;
-using TelescopeMobile.Models.Data_Service;
-using TelescopeMobile.Models.hereMapsApi;
 
 
 using Newtonsoft.Json; 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using TelescopeMobile.Models;
-using TelescopeMobile.Models.model_base;
 using TelescopeMobile.Models.service;
 using TelescopeMobile.services;
 using Xamarin.Forms;
@@ -139,7 +138,7 @@ namespace TelescopeMobile.views.shelf
             btn_strtupdate.IsVisible = true;
 
             _shelf_basic_data = JsonConvert.DeserializeObject<shelfes_data>(result);
-            txt_catype.Text = new catNameReturn().getCatName(_shelf_basic_data.category);
+            txt_catype.Text = new db.Service.catName().get_CatName(_shelf_basic_data.category);
             txt_updateDate.Text = "Last update : " + _shelf_basic_data.update_date;
             txt_shelfcodeLabel.Text = shelfcode;
             txt_shelfbarcode.Text = shelfcode;
