@@ -2,7 +2,6 @@
 
 namespace TelescopeMobile.Droid
 {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
 	public partial class Resource
 	{
 		static Resource()
