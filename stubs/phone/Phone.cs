@@ -303,7 +303,7 @@ namespace TelescopePhone
         {
             bool byText = key.Length > 1 && key.StartsWith("\"") && key.EndsWith("\"");
             var text = byText ? key.Substring(1, key.Length - 2) : null;
-            foreach (var e in Visible(root))
+            foreach (var e in Visible(root).Concat(All(root)))
             {
                 bool hit = byText
                     ? (e is Button b && b.Text == text) || (e is Label l && l.Text?.Trim() == text)
@@ -312,6 +312,10 @@ namespace TelescopePhone
             }
             return null;
         }
+
+        /// <summary>Hidden elements too, after the visible ones: a debug bridge reaches them.</summary>
+        static IEnumerable<Element> All(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         static IEnumerable<Element> Visible(Element e)
         {
