@@ -9,7 +9,12 @@ namespace TelescopeMobile.Tests
     {
         readonly WebApplication app = TelescopeServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
 
-        public Backend() => app.StartAsync().GetAwaiter().GetResult();
+        public Backend()
+        {
+            // The phone's loop and the server share this process's thread pool: start with enough threads.
+            System.Threading.ThreadPool.SetMinThreads(64, 64);
+            app.StartAsync().GetAwaiter().GetResult();
+        }
 
         public string Url => app.Urls.First().TrimEnd('/') + "/";
 
