@@ -242,10 +242,6 @@ namespace TelescopePhone
                     return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
                 case Entry en:
                     return $"[{NameOf(en)}] " + (string.IsNullOrEmpty(en.Text) ? "(" + en.Placeholder + ")" : en.Text);
-                case SearchBar sbar:
-                    return $"[{NameOf(sbar)}] " + (string.IsNullOrEmpty(sbar.Text) ? "(" + sbar.Placeholder + ")" : sbar.Text);
-                case Editor ed:
-                    return $"[{NameOf(ed)}] " + ed.Text;
                 case Button b:
                     return $"<{NameOf(b)}: {b.Text}>" + (b.IsEnabled ? "" : " (disabled)");
                 case Picker p:
@@ -270,8 +266,6 @@ namespace TelescopePhone
                     };
                 case ChartView cv:
                     return "chart: " + string.Join(", ", cv.Chart?.Entries?.Select(x => x.Value) ?? Enumerable.Empty<float>());
-                case TextCell tc:
-                    return tc.Text + (tc.Detail == null ? "" : " | " + tc.Detail);
                 default:
                     return null;
             }
@@ -298,7 +292,7 @@ namespace TelescopePhone
             return FindIn<T>(page, key) ?? throw new ArgumentException("no " + key + " on screen");
         }
 
-        /// <summary>A visible element by its name, or by its text when the key is quoted.</summary>
+        /// <summary>An element by its name, or by its text when the key is quoted; visible ones first.</summary>
         T FindIn<T>(Element root, string key) where T : class
         {
             bool byText = key.Length > 1 && key.StartsWith("\"") && key.EndsWith("\"");

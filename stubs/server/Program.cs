@@ -92,7 +92,7 @@ namespace TelescopeServer
             ["archive/returnMonth/"] = s.ReturnMonth,
             ["archive/returnHistory/"] = s.History,
             ["archive/fridgeAllItems/"] = _ => s.FridgeItems(),
-            ["shelfCom/getShelfStatue/"] = s.ShelfStatue,
+            ["shelfCom/getShelfStatue/"] = s.Stand,
             ["shelfCom/shelfcode/"] = s.ShelfItems,
             ["shelfCom/shelfData/"] = s.ShelfData,
             ["shelfCom/standOldrecords/"] = s.OldRecords,

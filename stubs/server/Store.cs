@@ -54,6 +54,7 @@ namespace TelescopeServer
         static int ThisMonth => Month(0);
         static bool Expired(int yyyyMM) => yyyyMM <= ThisMonth;
         bool Updated(shelfes_data s) => s.update_date >= dates.dateToint(-60);
+        double UpdatedPercent(List<shelfes_data> stands) => stands.Count == 0 ? 0 : 100.0 * stands.Count(Updated) / stands.Count;
         static string[] Parts(string key) => key.Split(',');
         static int Int(string text) => Convert.ToInt32(text, CultureInfo.InvariantCulture);
         static string Text(double value) => value.ToString(CultureInfo.InvariantCulture);
@@ -129,7 +130,7 @@ namespace TelescopeServer
         {
             var own = stands.Where(x => x.store_code == s.store_code).ToList();
             var items = standItems.Where(i => i.storeCode == s.store_code).ToList();
-            double percent = own.Count == 0 ? 0 : 100.0 * own.Count(Updated) / own.Count;
+            double percent = UpdatedPercent(own);
             double past = own.Sum(x => x.shelf_qty_past);
             return new stores_status
             {
@@ -228,7 +229,7 @@ namespace TelescopeServer
         // ---- stands ----
 
         /// <summary>"store,code" or store (4 digits) + code.</summary>
-        shelfes_data Stand(string key)
+        public shelfes_data Stand(string key)
         {
             var p = Parts(key);
             string store = p.Length > 1 ? p[0] : key.Substring(0, Math.Min(4, key.Length));
@@ -236,13 +237,7 @@ namespace TelescopeServer
             return stands.FirstOrDefault(s => s.store_code.ToString() == store && s.shelf_barcode.ToString() == code);
         }
 
-        public shelfes_data ShelfStatue(string key) => Stand(key);
-
-        public List<store_items> ShelfItems(string key)
-        {
-            var stand = Stand(key);
-            return stand == null ? null : standItems.Where(i => i.shelf_barcode == stand.shelf_barcode).Select(Colored).Cast<store_items>().ToList();
-        }
+        public List<store_items> ShelfItems(string key) => ShelfData(key)?.Cast<store_items>().ToList();
 
         public List<standData> ShelfData(string key)
         {
@@ -346,7 +341,7 @@ namespace TelescopeServer
             int store = Int(key.Substring(0, 4));
             var own = stands.Where(s => s.store_code == store).ToList();
             var items = standItems.Where(i => i.storeCode == store).ToList();
-            double percent = own.Count == 0 ? 0 : 100.0 * own.Count(Updated) / own.Count;
+            double percent = UpdatedPercent(own);
             return new category_showlist
             {
                 shelf_itmNo = items.Count,
