@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Essentials (the phone's own services): only the members the app calls.
 // The browser prints the address it is asked to open; the file picker returns the file the phone
-// was handed (PLAN.md, "file PATH").
+// was handed (README, "file PATH").
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,5 +1,5 @@
 // Stand-in for the phone itself: it starts the app without a renderer, prints what the screen
-// shows and takes typed touches, one a line (PLAN.md, "The stand-in phone").
+// shows and takes typed touches, one a line (README, "Start").
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the app's backend web API (api-from-callers.md §6), the speed-test page and a copy
+// Stand-in for the app's backend web API, the speed-test page and a copy
 // of the shop site that loadItemImage reads. GET apiUri + serviceName + key; POST apiUri +
 // serviceName with a JSON body. "Not found" is 404 with no body.
 using System;

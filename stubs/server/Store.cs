@@ -1,4 +1,4 @@
-// Stand-in for the backend's rules (api-from-callers.md §6): the data in memory and every answer
+// Stand-in for the backend's rules: the data in memory and every answer
 // computed from it, with the project's own helpers where they do the work.
 using System;
 using System.Collections.Generic;

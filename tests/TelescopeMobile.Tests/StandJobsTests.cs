@@ -145,9 +145,13 @@ namespace TelescopeMobile.Tests
             tap btn_strtscan
             answer OK
             check btn_Wellness
+            show
             tap btn_strtscan");
             Assert.Contains("Please , choose category", screen);
             Assert.Contains("New shelf barcode created", screen);
+            var code = Regex.Match(screen, @"== neoShelf\n(\d+)").Groups[1].Value;
+            var stand = server.Run(Backend.SignIn + "answer Ok\ntap btn_qrstand\ntype txt_shelfbarcode " + code + "\nenter txt_shelfbarcode\nshow");
+            Assert.Contains("Wellness\n" + code, After(stand, "== Stand save items"));
         }
 
         [Fact]

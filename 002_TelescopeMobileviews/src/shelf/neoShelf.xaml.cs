@@ -87,11 +87,11 @@ namespace TelescopeMobile.views.shelf
             }
             if (btn_Wellness.IsChecked)
             {
-                categoryresult = 2;
+                categoryresult = 5;
             }
             if (btn_FMCG.IsChecked)
             {
-                categoryresult = 3;
+                categoryresult = 2;
             }
             if (btn_Mom.IsChecked)
             {
@@ -99,7 +99,7 @@ namespace TelescopeMobile.views.shelf
             }
             if (btn_Medicine.IsChecked)
             {
-                categoryresult = 5;
+                categoryresult = 3;
             }
 
             return categoryresult;
