@@ -26,9 +26,8 @@ namespace TelescopeMobile.Tests
             var t = new trendCalc();
             int month(int days) => Convert.ToInt32(DateTime.Now.AddDays(days).ToString("yyyyMM"));
             Assert.Equal(1, t.trendFactor(month(-40)));
-            double expected = Math.Round((month(180) - (double)month(0)) / 180, 2);
-            Assert.Equal(expected, t.trendFactor(Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd"))));
-            Assert.InRange(expected, 0.001, 0.999);
+            Assert.InRange(t.trendFactor(Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd"))), 0.8, 1);
+            Assert.InRange(t.trendFactor(month(90)), 0.3, 0.7);
             Assert.Equal(0, t.trendFactor(month(400)));
         }
 

@@ -15,12 +15,12 @@ namespace TelescopeMobile.Models.service
             // Throws on a null name.
             string l_item_Name = item_Name.ToLower();
 
-            // Matching uses Contains, so short keys such as "ear" or "inj" also match inside
-            // longer words.
+            // Matching uses Contains, so short keys such as "inj" also match inside longer words;
+            // " ear", "suppos" and "oral " are kept apart from clear, support and oral-b.
             foreach (string category in new List<string>
-                 { "tablet" ,"capsule" , "inj" , "ampule", "supp", "drop", "nasal", "rectal",
-                 "evohaler","500 mg", "100 mg", "syrup", "susp","oral","ointment", "mouth wash", "patch",
-                "retard" ,"dose", "fungi",  "ear",  "opthalm",  "vavo", "nizoral",  "effervescent",
+                 { "tablet" ,"capsule" , "inj" , "ampule", "suppos", "drop", "nasal", "rectal",
+                 "evohaler","500 mg", "100 mg", "syrup", "susp","oral ","ointment", "mouth wash", "patch",
+                "retard" ,"dose", "fungi",  " ear",  "opthalm",  "vavo", "nizoral",  "effervescent",
                 "pessaries","gyno",  "tabs" , "sachets", "pre-filled","topical solution"
                , "ampoule","refrigerator", "lozenge", "diskus",  "vitabiotics",
                 "30 tab", "60 tab" , "betadine" , "solostar" , "granule" , "sachet" , "aurohaler"})

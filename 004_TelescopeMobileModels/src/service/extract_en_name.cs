@@ -22,7 +22,7 @@ namespace TelescopeMobile.Models.service
                 "ه",
                 "و",
                 "ي",
-                "ء"
+                "ء", "م", "أ", "إ", "ة", "ى"
           })
             {
                 if (name_ara.Contains(letter))

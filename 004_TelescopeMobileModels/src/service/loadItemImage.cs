@@ -66,15 +66,15 @@ namespace TelescopeMobile.Models.service
             }
 
 
-            // Each later step rewrites the name into a different slug. Only one pass removes a
-            // doubled hyphen, so runs of three or more hyphens remain.
+            // Each later step rewrites the name into a different slug. Any run of hyphens becomes
+            // one, so "A - B" gives "A-B".
             string Please_work = itemName.Replace("&", "");
             Please_work = Please_work.Replace("/", "-");
             Please_work = Please_work.Replace(".", "-");
             Please_work = Please_work.Replace("*", "-");
             Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
             Please_work = Please_work.Replace(" ", "-");
-            Please_work = Please_work.Replace("--", "-");
+            Please_work = Regex.Replace(Please_work, "-{2,}", "-");
 
             html = shopUri + Please_work;
             try
@@ -98,7 +98,7 @@ namespace TelescopeMobile.Models.service
             Please_work_harder = Please_work_harder.Replace("*", "-");
             Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
             Please_work_harder = Please_work_harder.Replace(" ", "-");
-            Please_work_harder = Please_work_harder.Replace("--", "-");
+            Please_work_harder = Regex.Replace(Please_work_harder, "-{2,}", "-");
 
             html = shopUri + Please_work_harder;
 
@@ -121,7 +121,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
+            Please_god_fix_the_problem = Regex.Replace(Please_god_fix_the_problem, "-{2,}", "-");
 
             html = shopUri + Please_god_fix_the_problem;
             try
@@ -161,10 +161,11 @@ namespace TelescopeMobile.Models.service
             {
                 using (WebClient wc = new WebClient())
                 using (var stream = wc.OpenRead(_imgUrl))
+                using (var image = Image.FromStream(stream))
                 {
                     // The width check needs the full image to be decoded. Any download or decode
                     // error counts as invalid.
-                    var _width = Image.FromStream(stream).Width;
+                    var _width = image.Width;
                     if (_width > 300)
                         return true;
                     return false;
@@ -209,7 +210,7 @@ namespace TelescopeMobile.Models.service
             Please_work = Please_work.Replace("*", "-");
             Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
             Please_work = Please_work.Replace(" ", "-");
-            Please_work = Please_work.Replace("--", "-");
+            Please_work = Regex.Replace(Please_work, "-{2,}", "-");
 
             imgPath = shopUri + Please_work;
             price = _price_from_offer(imgPath);
@@ -222,7 +223,7 @@ namespace TelescopeMobile.Models.service
             Please_work_harder = Please_work_harder.Replace("*", "-");
             Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
             Please_work_harder = Please_work_harder.Replace(" ", "-");
-            Please_work_harder = Please_work_harder.Replace("--", "-");
+            Please_work_harder = Regex.Replace(Please_work_harder, "-{2,}", "-");
 
             imgPath = shopUri + Please_work_harder;
             price = _price_from_offer(imgPath);
@@ -237,7 +238,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
             Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("--", "-");
+            Please_god_fix_the_problem = Regex.Replace(Please_god_fix_the_problem, "-{2,}", "-");
 
             imgPath = shopUri + Please_god_fix_the_problem;
             price = _price_from_offer(imgPath);
@@ -251,7 +252,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("*", "-");
             Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("(refrigerator)", "-refrigerator");
             Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(" ", "-");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("--", "-");
+            Please_god_fix_the_problems = Regex.Replace(Please_god_fix_the_problems, "-{2,}", "-");
 
             imgPath = shopUri + Please_god_fix_the_problems;
             price = _price_from_offer(imgPath);
@@ -268,7 +269,7 @@ namespace TelescopeMobile.Models.service
             Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("*", "-");
             Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("(refrigerator)", "-refrigerator");
             Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(" ", "-");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("--", "-");
+            Please_god_fix_the_problemss = Regex.Replace(Please_god_fix_the_problemss, "-{2,}", "-");
 
             imgPath = shopUri + Please_god_fix_the_problemss;
             price = _price_from_offer(imgPath);
@@ -279,15 +280,16 @@ namespace TelescopeMobile.Models.service
         }
 
         /// <summary>
-        /// Load is outside the try blocks, so a network failure here propagates to the caller.
+        /// A page that fails to load or has no price gives null, so the next candidate is tried.
         /// </summary>
         private String _price_from_offer(string _uri)
         {
-            var web = new HtmlWeb().Load(_uri);
+            HtmlDocument web;
 
             string _price = null;
             try
             {
+                web = new HtmlWeb().Load(_uri);
                 if (web.DocumentNode.SelectSingleNode("//span[@class='price']") == null)
                     return null;
             }
@@ -323,10 +325,10 @@ namespace TelescopeMobile.Models.service
         private string _priceNumberOnly(string _fromSite)
         {
 
-            string strRegex = @"-?\d+(\.\d+)?";
-            // Returns the first signed decimal number in the text. No match throws, and the
-            // caller's catch turns this into null.
-            return Regex.Matches(_fromSite, strRegex)[0].ToString();
+            string strRegex = @"-?\d+(,\d{3})*(\.\d+)?";
+            // Returns the first signed decimal number in the text, without its thousands commas.
+            // No match throws, and the caller's catch turns this into null.
+            return Regex.Matches(_fromSite, strRegex)[0].ToString().Replace(",", "");
         }
     }
 }

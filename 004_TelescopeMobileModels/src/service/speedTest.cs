@@ -19,16 +19,17 @@ namespace TelescopeMobile.Models.service
         {
             try
             {
-                var webClient = new WebClient();
+                using (var webClient = new WebClient())
+                {
+                    var dateTimeOne = DateTime.UtcNow;
+                    var byteArrayPage = webClient.DownloadData(speedUri);
+                    var dateTimeTwo = DateTime.UtcNow;
 
-                var dateTimeOne = DateTime.UtcNow;
-                var byteArrayPage = webClient.DownloadData(speedUri);
-                var dateTimeTwo = DateTime.UtcNow;
+                    var speed = Math.Round(
+                        (byteArrayPage.Length / 1024d / ((dateTimeTwo - dateTimeOne).TotalSeconds)) , 2);
 
-                var speed = Math.Round(
-                    (byteArrayPage.Length / 1024 / ((dateTimeTwo - dateTimeOne).TotalSeconds)) , 2);
-
-                return speed;
+                    return speed;
+                }
             }
             catch
             {

@@ -27,9 +27,9 @@ namespace TelescopeMobile.Models.service
             }
             else
             {
-                // Uses the gap between the yyyyMM numbers. For example, 202406 - 202403 = 3, and 3
-                // / 180 gives 0.02.
-                _inc = (_date180 - Convert.ToDouble(itemDate)) / 180;
+                // Counts the months between the yyyyMM numbers as 30 days each. For example,
+                // 202406 - 202403 is 3 months, 90 days, and 90 / 180 gives 0.5.
+                _inc = ((_date180 / 100 - itemDate / 100) * 12 + _date180 % 100 - itemDate % 100) * 30d / 180;
             }
 
             // Rounds to two decimals through text formatting.
