@@ -18,7 +18,7 @@ namespace TelescopeMobile.Models
         public int shelf_qty_past { get; set; }
         public int shelf_qty_now { get; set; }
 
-        public int printCode { get; set; }
+        public long printCode { get; set; }
         /// <summary>
         /// Holds the data URI string built by qrCreate.
         /// </summary>

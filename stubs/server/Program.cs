@@ -120,7 +120,7 @@ namespace TelescopeServer
             ["shelfCom/neoShelf"] = b => s.NewStand(Body<shelfes_data>(b)),
             ["recall_exp_list/remove_item/"] = b => s.RemoveStandItem(Body<store_items>(b)),
             ["priceRecall/neoRecallItem/"] = b => { s.AddRecalls(Body<List<recall_model>>(b)); return true; },
-            [""] = b => { s.AddPriceBatch(Body<List<priceUpdateHistory>>(b)); return true; },
+            ["priceRecall/neoPriceChange/"] = b => { s.AddPriceBatch(Body<List<priceUpdateHistory>>(b)); return true; },
         };
 
         static T Body<T>(string json) => JsonConvert.DeserializeObject<T>(json);

@@ -306,7 +306,7 @@ namespace TelescopeServer
             int cat = Int(p[0]), amount = Int(p[1]);
             if (cat < 1 || amount < 1) return false;
             string prefix = p[2] + p[0];
-            int printCode = Int(body.Replace(",", ""));
+            long printCode = Convert.ToInt64(body.Replace(",", ""));
             int next = stands.Select(s => s.shelf_barcode.ToString()).Where(c => c.StartsWith(prefix) && c.Length > prefix.Length)
                 .Select(c => Int(c.Substring(prefix.Length))).DefaultIfEmpty(0).Max();
             for (int i = 1; i <= amount; i++)

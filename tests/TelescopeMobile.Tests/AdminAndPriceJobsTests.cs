@@ -17,6 +17,8 @@ namespace TelescopeMobile.Tests
             using var server = new Backend();
             var csv = Path.GetTempFileName();
             File.WriteAllText(csv, "100300102,Colgate Total Toothpaste 100ml,كولجيت,FMCG,8714789123456,14.75,12.25\n");
+            var bad = Path.GetTempFileName();
+            File.WriteAllText(bad, "100300102,Colgate Total Toothpaste 100ml,كولجيت,FMCG,8714789123456,,12.25\n");
             var screen = server.Run(@"type txt_scode 1000
             type txt_phcode 1000
             tap btn_signIn
@@ -34,6 +36,9 @@ namespace TelescopeMobile.Tests
             tap btn_save
             show
             flyout New Price change
+            file " + bad + @"
+            tap btn_readpricefile
+            answer Ok
             file " + csv + @"
             tap btn_readpricefile
             show
@@ -48,6 +53,7 @@ namespace TelescopeMobile.Tests
             Assert.Contains("please, complete all fields", screen);
             Assert.DoesNotContain("Cracked screen batch 77", Last(screen, "== New recalled Item"));
             Assert.Contains("New Price : 12.25", Last(screen, "== Change price update"));
+            Assert.Contains("This price file has a wrong rms or price", screen);
             var api = new HttpClient();
             Assert.Contains("Cracked screen batch 77", api.GetStringAsync(server.Url + "priceRecall/recallList/all").Result);
             Assert.Contains("\"pricecode\":2", api.GetStringAsync(server.Url + "priceRecall/priceHistoryList0").Result);
@@ -63,8 +69,8 @@ namespace TelescopeMobile.Tests
             using var server = new Backend();
             var screen = server.Run(Backend.SignIn + @"answer Ok
             open neoRecallItem
-            type txt_itembarcodeEntry 100300104
             tap btn_itemscan
+            scan 0104015672123456
             type txt_reason Cracked screen batch 77
             tap btnAdd
             tap btn_save
@@ -81,6 +87,7 @@ namespace TelescopeMobile.Tests
             tap btn_itemscan
             show");
             var all = screen.Substring(screen.IndexOf("== Recall History"));
+            Assert.Contains("Omron", all);
             Assert.True(all.IndexOf("Omron") < all.IndexOf("Crestor"));
             var parts = screen.Split("== Recall History");
             Assert.DoesNotContain("Omron", parts[2]);
@@ -103,8 +110,8 @@ namespace TelescopeMobile.Tests
             tapin PriceList 1 btn_qty_decrease
             show
             tap btn_prnt
-            type txt_itembarcodeEntry 8714789123456
             tap btn_itemscan
+            scan 0008714789123456
             show");
             Assert.Contains("New", screen.Substring(screen.IndexOf("== Price Change history")));
             var counts = screen.Substring(screen.IndexOf("<btn_qty_increase"));
@@ -124,8 +131,8 @@ namespace TelescopeMobile.Tests
             tap btn_price
             answer Print PriceTag
             tap btn_increase
-            type txt_itembarcodeEntry 100200301
             tap btn_itemscan
+            scan 0106281100012345
             show
             type txt_itembarcodeEntry 100200305
             tap btn_itemscan
@@ -204,7 +211,9 @@ namespace TelescopeMobile.Tests
             type txt_days 60
             check both_eyes_ears
             tap btn_calculate
-            show");
+            show
+            type txt_freq
+            tap btn_calculate");
             Assert.Contains("Insulin pens", screen);
             Assert.Contains("browser: https://knowledge-portal.example/print/expireKnowledge?imageID=1", screen);
             Assert.Contains("browser: https://wa.me/10000000000", screen);
@@ -215,6 +224,7 @@ namespace TelescopeMobile.Tests
             Assert.Contains("Crestor 10 mg 28 tablets\n( )", tablets);
             Assert.Contains("<btn_calculate: Calculate>\n1\n", tablets);
             Assert.Contains("<btn_calculate: Calculate>\n3\n", Last(screen, "== MedPage"));
+            Assert.DoesNotContain("exception:", screen);
         }
     }
 }

@@ -70,17 +70,19 @@ namespace TelescopeMobile.Tests
             back
             tap btn_signIn
             show
-            check btn_happy");
+            check btn_happy
+            show");
             var first = screen.Substring(screen.IndexOf("== mainFrm"));
             Assert.Contains("67 %", first);
             Assert.Contains("Your archive contain 3 items", first);
             Assert.Contains("This month 1 expire items", first);
             var trend = first.Substring(first.IndexOf("Top trend"));
             Assert.True(trend.IndexOf("Crestor") < trend.IndexOf("Garnier"));
-            Assert.Contains("Trend 0.02", trend);
+            Assert.Matches(@"Garnier[^#]*Trend 0\.(5|67)\n", trend);
             var beauty = screen.Substring(screen.IndexOf("(*) btn_beauty"));
             Assert.DoesNotContain("Crestor", beauty.Substring(0, beauty.IndexOf("By Sam Carter")));
             Assert.Equal(2, Count(screen, "Stock count for all stands starts next Sunday."));
+            Assert.Contains("(*) btn_All", screen.Substring(screen.LastIndexOf("== mainFrm")));
             var mainFrm = ((NavigationPage)Application.Current.MainPage).CurrentPage;
             var mood = (Label)mainFrm.GetType().GetField("txt_moodMSg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mainFrm);
             Assert.Equal("Great to hear! Keep smiling.", mood.Text);
@@ -101,8 +103,8 @@ namespace TelescopeMobile.Tests
             var gs1 = "]0106281100012345" + "17" + DateTime.Now.AddMonths(1).ToString("yyMM") + "28" + "10LOT7";
             var screen = server.Run(Backend.SignIn + @"answer Ok
             tap btn_addtoarchive
-            type txt_itembarcodeEntry 100200306
             tap btn_itemscan
+            scan 0106281100034567
             show
             type txt_itembarcodeEntry 424242
             tap btn_itemscan
@@ -120,13 +122,14 @@ namespace TelescopeMobile.Tests
             tap btnStandData
             show");
             var typed = screen.Substring(screen.IndexOf("== Add Item to Archive"));
+            Assert.DoesNotContain("item not available", typed.Substring(0, typed.IndexOf("Recall Alarm")));
             Assert.Contains("Crestor 10 mg 28 tablets", typed);
             Assert.Contains("6281100034567", typed);
             Assert.Contains("{pickerCat: Medicine}", typed);
             Assert.Contains("Recall Alarm for : Batch 2291 recalled by the maker", typed);
             Assert.Contains("item not available", screen);
             Assert.Contains("sorry , this stand code not belong to this store", screen);
-            var scanned = screen.Substring(screen.IndexOf("page: ZXingScannerPage"));
+            var scanned = screen.Substring(screen.LastIndexOf("page: ZXingScannerPage"));
             Assert.Contains("Lantus Solostar", scanned);
             Assert.Contains("{pickerMM: " + DateTime.Now.AddMonths(1).ToString("MM") + "}", scanned);
             Assert.Contains("{pickerYY: " + DateTime.Now.AddMonths(1).ToString("yyyy") + "}", scanned);
@@ -173,8 +176,9 @@ namespace TelescopeMobile.Tests
         public void HistorySearch_ListsTheItemAcrossStores()
         {
             using var server = new Backend();
-            var screen = server.Run("open historySrch\ntype txt_itembarcodeEntry 100200306\ntap btn_itemscan\nshow");
-            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "Crestor 10 mg 28 tablets").Count);
+            var screen = server.Run("open historySrch\ntype txt_itembarcodeEntry 100200306\ntap btn_itemscan\nshow\ntap btn_itemscan\nscan 0106281100034567\nshow");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen.Substring(0, screen.IndexOf("page: ZXing")), "Crestor 10 mg 28 tablets").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen.Substring(screen.IndexOf("page: ZXing")), "Crestor 10 mg 28 tablets").Count);
         }
     }
 }

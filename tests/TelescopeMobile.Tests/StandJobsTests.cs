@@ -24,13 +24,19 @@ namespace TelescopeMobile.Tests
             type txt_no_qrcode 3
             pick pickerCat 2
             tap btn_print
+            type txt_no_qrcode 100
+            pick pickerCat 3
+            tap btn_print
+            wait 3000
             back
             tap btn_qrstand
             type txt_shelfbarcode 403323
             enter txt_shelfbarcode
             show");
-            Assert.Single(Regex.Matches(screen, "browser: "));
+            Assert.Equal(2, Regex.Matches(screen, "browser: ").Count);
             Assert.Matches(@"browser: https://print-portal.example/printCategoryBarcode/qrCategory2\?printListcode=234033\d\d\n", screen);
+            Assert.Matches(@"printListcode=31004033\d\d\n", screen);
+            Assert.DoesNotContain("exception:", screen);
             var stand = After(screen, "== Stand save items");
             Assert.Contains("FMCG", stand);
             Assert.DoesNotContain("re-use", screen);
@@ -75,29 +81,29 @@ namespace TelescopeMobile.Tests
             tap btn_remove
             answer Yes
             answer Ok
-            back
-            tap btn_qrstand
-            type txt_shelfbarcode 403311
-            enter txt_shelfbarcode
             tap btn_oldItems
             show
             type txt_shelfbarcode 403331
             enter txt_shelfbarcode
             show
             tap btn_strtupdate
-            answer Yes");
+            answer Yes
+            back
+            type txt_shelfbarcode 403351
+            tap btn_strtupdate
+            show");
             Assert.Contains("This stand barcode not belong to this store", screen);
             Assert.Contains("are you sure you want to re-use it ?", screen);
-            var reused = screen.Substring(screen.IndexOf("== Stand save items"));
+            var reused = screen.Split("== Stand save items")[1];
             Assert.Contains("Wellness", reused.Substring(0, reused.IndexOf("<btn_remove")));
             Assert.Contains("All item are removed successfully", screen);
-            var old = screen.Substring(screen.IndexOf("All item are removed successfully"));
+            var old = screen.Split("All item are removed successfully")[1].Split("== Stand save items")[1];
             Assert.Contains("Garnier Micellar", old);
-            var medicine = After(screen, "== Stand save items");
+            var medicine = screen.Split("== Stand save items")[4];
             Assert.Contains("Medicine", medicine);
             Assert.Contains("Batch 2291 recalled by the maker", medicine);
             Assert.Contains("Update stand will clear the current recorded items", screen);
-            Assert.EndsWith("page: Update stand items\n", screen);
+            Assert.Contains("Omron Digital Thermometer", After(screen, "== Update stand items"));
         }
 
         [Fact]
@@ -116,8 +122,8 @@ namespace TelescopeMobile.Tests
             pick pickerMM 5
             pick pickerYY 4
             tap btnAdd
-            type txt_itembarcodeEntry 100200301
-            enter txt_itembarcodeEntry
+            tap btn_itemscan
+            scan 0106281100012345
             pick pickerMM 5
             pick pickerYY 4
             tap btnAdd
@@ -133,6 +139,7 @@ namespace TelescopeMobile.Tests
             added = added.Substring(0, added.IndexOf("page: Stand save items"));
             Assert.Contains("Added items : 2", added);
             Assert.Single(Regex.Matches(added, "Lantus Solostar"));
+            Assert.DoesNotContain("item not available", screen);
             Assert.Contains("Expire date " + (DateTime.Now.Year + 1) + "05", After(screen, "== Stand save items"));
         }
 

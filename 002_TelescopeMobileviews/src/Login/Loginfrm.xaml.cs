@@ -146,6 +146,10 @@ namespace TelescopeMobile.views.Login
                 {
                     txt_logFailed.Text = er.Message;
                 }
+                else
+                {
+                    txt_logFailed.Text = "Sorry , User not available";
+                }
             }
 
             activity_indicator.IsRunning = false;

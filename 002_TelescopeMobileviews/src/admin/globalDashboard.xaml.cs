@@ -50,8 +50,8 @@ namespace TelescopeMobile.views.admin
 
 
        /// <summary>
-       /// async void: the constructor cannot await it, so both fetches run concurrently, and any
-       /// failure is swallowed by the empty catch, leaving the spinner visible and the list hidden.
+       /// async void: the constructor cannot await it, so both fetches run concurrently; a failure
+       /// hides the spinner and shows the list as it is.
        /// </summary>
        async void fill_list_topstores()
         {
@@ -75,7 +75,8 @@ namespace TelescopeMobile.views.admin
             }
             catch
             {
-
+                activitystack_topstores.IsVisible = false;
+                listitems.IsVisible = true;
             }
         }
 
@@ -100,7 +101,8 @@ namespace TelescopeMobile.views.admin
             }
             catch
             {
-
+                activitystack_neoReg.IsVisible = false;
+                stack_neo.IsVisible = true;
             }
         }
     }

@@ -50,9 +50,16 @@ namespace TelescopeMobile.views.admin
             }
             // Each parse uses the invariant culture, so prices in the file must use '.' as the
             // decimal separator no matter what the device locale is. A malformed or empty rms or
-            // price cell throws here, and the list stays as it was. Every row is marked valid and
-            // given the same pricecode and update date.
-            _price_list= ls.Select(a => new priceUpdateHistory { pricecode = 0, rms=Convert.ToInt32(a.rms, CultureInfo.InvariantCulture), name_en=a.name_en,name_ar=a.name_ar,category=a.category,barcode=a.barcode,oldPrice=Convert.ToDouble(a.oldPrice, CultureInfo.InvariantCulture),newPrice=Convert.ToDouble(a.newPrice, CultureInfo.InvariantCulture),valid=true, updateDate=new dateToInt().dateToint(0) }).ToList();
+            // price cell throws here: the list stays as it was and the user is told. Every row is
+            // marked valid and given the same pricecode and update date.
+            try
+            {
+                _price_list= ls.Select(a => new priceUpdateHistory { pricecode = 0, rms=Convert.ToInt32(a.rms, CultureInfo.InvariantCulture), name_en=a.name_en,name_ar=a.name_ar,category=a.category,barcode=a.barcode,oldPrice=Convert.ToDouble(a.oldPrice, CultureInfo.InvariantCulture),newPrice=Convert.ToDouble(a.newPrice, CultureInfo.InvariantCulture),valid=true, updateDate=new dateToInt().dateToint(0) }).ToList();
+            }
+            catch
+            {
+                await DisplayAlert(null, "This price file has a wrong rms or price", "Ok");
+            }
             neoprice_listview.ItemsSource = _price_list;
         }
 
@@ -91,7 +98,7 @@ namespace TelescopeMobile.views.admin
             PostService<List<priceUpdateHistory>> b = new PostService<List<priceUpdateHistory>>();
             // The screen is cleared only when the post reports success. On failure the loaded list
             // is kept, so it can be sent again.
-            if (await b.startPost(_price_list, "",null))
+            if (await b.startPost(_price_list, "priceRecall/neoPriceChange/",null))
             {
                 neoprice_listview.ItemsSource = new List<priceUpdateHistory> { };
                 _price_list = new List<priceUpdateHistory> { };

@@ -66,6 +66,7 @@ namespace TelescopeMobile.views.admin
                 }
                 else
                 {
+                    _tmpItem = new recall_model();
                     await DisplayAlert("", "item not available", "Ok");
                     clear_box();
                 }
@@ -76,8 +77,10 @@ namespace TelescopeMobile.views.admin
             }
             catch
             {
-                // On an exception the indicator is left running and btnAdd stays disabled until a
-                // later lookup completes.
+                _tmpItem = new recall_model();
+                activity_Indi.IsRunning = false;
+                activity_Indi.IsVisible = false;
+                btnAdd.IsEnabled = true;
                 await DisplayAlert("", "item not available", "Ok");
                 clear_box();
             }
@@ -117,11 +120,10 @@ namespace TelescopeMobile.views.admin
                         {
                             if (result.Text.Length > 15)
                             {
-                                // Scans longer than 15 characters take the 16 characters after the
-                                // first one and pass them through a double, which drops leading
-                                // zeros; a text of exactly 16 characters throws here and falls
-                                // back to an empty code.
-                                _tmp_itembcode = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                // Scans longer than 15 characters take up to 16 characters after
+                                // the first one and read them as a whole number, which drops
+                                // leading zeros.
+                                _tmp_itembcode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                             }
                             else
                             {

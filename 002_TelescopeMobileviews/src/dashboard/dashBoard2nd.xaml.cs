@@ -56,9 +56,9 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				// The "#" format prints nothing for values under 0.5, so 0.3 % shows as "Completed
-				// :  %". 37 of 50 updated gives 74 → "74 %" and Progress 0.74.
-				title_beauty.Text = "Completed : " + percent_qty.ToString("#")  + " %";
+				// Rounded to a whole number, so 0.3 % shows as "Completed : 0 %". 37 of 50 updated
+				// gives 74 → "74 %" and Progress 0.74.
+				title_beauty.Text = "Completed : " + percent_qty.ToString("0")  + " %";
 				progress_beauty.Progress = percent_qty / 100;
 			}
 
@@ -72,7 +72,7 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				title_wellness.Text = "Completed : "+percent_qty.ToString("#") + " %";
+				title_wellness.Text = "Completed : "+percent_qty.ToString("0") + " %";
 				progress_wellness.Progress = percent_qty / 100;
 			}
 
@@ -85,7 +85,7 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				title_fmcg.Text = "Completed : " + percent_qty.ToString("#") + " %";
+				title_fmcg.Text = "Completed : " + percent_qty.ToString("0") + " %";
 				progress_fmcg.Progress = percent_qty / 100;
 			}
 
@@ -98,7 +98,7 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				title_mombaby.Text = "Completed : " + percent_qty.ToString("#") + " %";
+				title_mombaby.Text = "Completed : " + percent_qty.ToString("0") + " %";
 				progress_mombaby.Progress = percent_qty / 100;
 			}
 
@@ -111,7 +111,7 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				title_med.Text = "Completed : " + percent_qty.ToString("#") + " %";
+				title_med.Text = "Completed : " + percent_qty.ToString("0") + " %";
 				progress_medicine.Progress = percent_qty / 100;
 			}
 
@@ -124,7 +124,7 @@ namespace TelescopeMobile.views.dashboard
 			}
 			else
 			{
-				title_backstore.Text = "Completed : " + percent_qty.ToString("#") + " %";
+				title_backstore.Text = "Completed : " + percent_qty.ToString("0") + " %";
 				progress_backstore.Progress = percent_qty / 100;
 			}
 
@@ -151,8 +151,8 @@ namespace TelescopeMobile.views.dashboard
 
 				};
 				percent_qty = ((Convert.ToDouble(resultList.qty_stand_updated_store) / Convert.ToDouble(resultList.qty_stands_store)) * 100);
-				txt_pieAll.Text = percent_qty.ToString("#") + "%";
-				txt_percent.Text = "expire update " + percent_qty.ToString("#") + " %";
+				txt_pieAll.Text = percent_qty.ToString("0") + "%";
+				txt_percent.Text = "expire update " + percent_qty.ToString("0") + " %";
 
 			}
 			catch
@@ -183,8 +183,8 @@ namespace TelescopeMobile.views.dashboard
 			txt_noitems.Text = "Store items: " + resultList.shelf_itmNo.ToString();
 			txt_noExitms.Text = "Expire itms: " + resultList.shelf_expNo.ToString();
 			// An accuracy figure over 100 % is possible when the current quantity exceeds the past
-			// one; a past quantity of zero yields Infinity or NaN text.
-			double accutcay_p = (Convert.ToDouble(resultList.shelf_qty_now) / Convert.ToDouble(resultList.shelf_qty_past)) * 100;
+			// one; a past quantity of zero shows 0 %.
+			double accutcay_p = resultList.shelf_qty_past == 0 ? 0 : (Convert.ToDouble(resultList.shelf_qty_now) / Convert.ToDouble(resultList.shelf_qty_past)) * 100;
 			txt_chkAcuurate.Text = "Accuracy:" + accutcay_p.ToString("F") + " %";
 
 		}

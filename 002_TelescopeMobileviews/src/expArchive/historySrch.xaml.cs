@@ -22,9 +22,8 @@ namespace TelescopeMobile.views.expArchive
 
         async void btn_itemscan_Clicked(object sender, EventArgs e)
         {
-            // The entry's Completed event also lands here, and empty non-null text is searched,
-            // which clears the list instead of opening the camera.
-            if (txt_itembarcodeEntry.Text != null)
+            // The entry's Completed event also lands here; empty text opens the camera too.
+            if (!string.IsNullOrWhiteSpace(txt_itembarcodeEntry.Text))
             {// search for the typed code, otherwise open the camera to scan
 
                 start_search(txt_itembarcodeEntry.Text);
@@ -51,14 +50,12 @@ namespace TelescopeMobile.views.expArchive
                         string newResult = null;
                         try
                         {
-                            // A result of exactly 16 characters makes Substring(1, 16) throw, so
-                            // the catch turns it into an empty code and the list is only cleared.
                             if (result.Text.Length > 15)
                             {
-                                // Skips the first character and parses the next 16 as a number,
-                                // which drops leading zeros: "X0001234567890123…" gives
-                                // "1234567890123".
-                                newResult = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                // Skips the first character and reads up to the next 16 as a
+                                // whole number, which drops leading zeros: "X0001234567890123…"
+                                // gives "1234567890123".
+                                newResult = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                             }
                             else
                             {
@@ -67,7 +64,8 @@ namespace TelescopeMobile.views.expArchive
                         }
                         catch
                         {
-                            newResult = "";
+                            // A long code that is not a number is searched as it was read.
+                            newResult = result.Text;
                         }
                         
 

@@ -160,9 +160,9 @@ namespace TelescopeMobile.views.expArchive
         {
             var client = new GetService();
             var recalData = await client.startGet(itemBarccode, "priceRecall/recallList/");
-            if (recalData != null)
+            var recallInfo = recalData == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.recall_model>>(recalData);
+            if (recallInfo?.Count > 0)
             {
-                var recallInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.recall_model>>(recalData);
                 // Only the first recall reason is shown, even when the list holds several.
                 txt_recallalert.Text = "Recall Alarm for : " + recallInfo[0].recall_reason;
                 txt_recallalert.IsVisible = true;
@@ -203,12 +203,12 @@ namespace TelescopeMobile.views.expArchive
                         string itemCode;
                         try
                         {
-                            // For long scans the 16 characters after the first are parsed as a
-                            // number, which also drops leading zeros, and that value is used for
+                            // For long scans up to 16 characters after the first are read as a
+                            // whole number, which also drops leading zeros, and that value is used for
                             // the lookup; the full scanned text still fills the expiry pickers.
                             if (result.Text.Length > 15)
                             {
-                                itemCode = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                itemCode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                                 fill_expBox(result.Text);
                             }
                             else
@@ -313,15 +313,22 @@ namespace TelescopeMobile.views.expArchive
             try
             {
                 var client = new PostService<List<Models.stores_archive>>();
-                await client.startPost(archivedItems, "archive/savetoarchive/");
+                if (!await client.startPost(archivedItems, "archive/savetoarchive/"))
+                {
+                    await DisplayAlert(null, "failed to save item , plz close app and try again", "Ok");
+                }
             }
             catch (Exception ex)
             {
-                // Exception details are shown only for ph_code 11656; for everyone else a failed
-                // post passes silently.
+                // Exception details are shown only for ph_code 11656; everyone else gets the
+                // failure message.
                 if (BaseUri.ph_code == 11656)
                 {
                     await DisplayAlert(null, ex.ToString(), "ok");
+                }
+                else
+                {
+                    await DisplayAlert(null, "failed to save item , plz close app and try again", "Ok");
                 }
             }
         }

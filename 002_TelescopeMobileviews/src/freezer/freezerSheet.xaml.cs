@@ -140,10 +140,10 @@ namespace TelescopeMobile.views.freezer
                         try
                         {
                             if(result.Text.Length > 15) {
-                                // Characters 1 to 16 of a long scan are read as a number, which
+                                // Characters 1 to 16 of a long scan are read as a whole number, which
                                 // drops leading zeros; any parse failure falls back to an empty
                                 // code.
-                                itemCode = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                itemCode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                                 fill_expBox(result.Text);
                             }else
                                 itemCode = result.Text;

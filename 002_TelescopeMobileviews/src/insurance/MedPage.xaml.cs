@@ -38,7 +38,11 @@ namespace TelescopeMobile.views.insurance
             string _rms = "", _units = "";
             _rms = _selectedItem.rms.ToString();
                   _units = txt_freq.Text;
-            double units = Convert.ToDouble(_units);
+            // An emptied or non-numeric units field calculates nothing.
+            if (!double.TryParse(_units ?? "0", out double units))
+            {
+                return;
+            }
             string _days = txt_days.Text;
             string _is_insurance = "false";
             if (radio_Bupa.IsChecked)
@@ -145,7 +149,7 @@ namespace TelescopeMobile.views.insurance
                 {
                     item_data _item = JsonConvert.DeserializeObject<item_data>(_jsonResult);
                     List<fileDbModel> subList = _subMedList.Where(i => i.rms == _item.rms_code).ToList();
-                    if (subList.Count > 0)
+                    if (subList.Count > 1)
                     {
                         med_listview.ItemsSource = subList;
                         txt_itembarcodeEntry.Text = null;
@@ -156,19 +160,24 @@ namespace TelescopeMobile.views.insurance
                     {
                         _selectedItem = subList[0];
                         txt_medicine_name.Text = _selectedItem.english_description;
+                        txt_medicine_name.IsVisible = true;
                         return;
                     }
 
                     med_listview.ItemsSource = _subMedList;
                     txt_itembarcodeEntry.Text = null;
                 }
+                else
+                {
+                    await DisplayAlert("", "item not available", "Ok");
+                }
             }
-            catch
+            catch (FormatException)
             {
                 List<fileDbModel> subList = BaseUri.mecdicineList.Where(i => i.english_description.ToLower().Contains(_itemsrch.ToLower())).ToList();
-                _subMedList = subList;
                 if (subList.Count > 0)
                 {
+                    _subMedList = subList;
                     med_listview.ItemsSource = subList;
                     txt_itembarcodeEntry.Text = null;
                     return;
@@ -176,6 +185,10 @@ namespace TelescopeMobile.views.insurance
 
                 med_listview.ItemsSource = _subMedList;
                 txt_itembarcodeEntry.Text = null;
+            }
+            catch
+            {
+                await DisplayAlert("", "item not available", "Ok");
             }
         }
         private void txt_Focused(object sender, FocusEventArgs e)

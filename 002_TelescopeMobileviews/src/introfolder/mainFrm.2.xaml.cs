@@ -374,7 +374,7 @@ namespace TelescopeMobile.views.introfolder
                 HeightRequest = 60,
                 Children = { btn_All, btn_beauty, btn_Wellness, btn_FMCG, btn_Mom, btn_Medicine }
             };
-            RadioButtonGroup.SetGroupName(categories, "colors");
+            RadioButtonGroup.SetGroupName(categories, "categories");
 
             img_printTopTrend = new Image { Aspect = Aspect.AspectFit };
             var printTrendTap = new TapGestureRecognizer();

@@ -101,7 +101,7 @@ namespace TelescopeMobile.views.introfolder
 
             var separator = new Xamarin.Forms.Shapes.Line
             {
-                WidthRequest = 1d,
+                HeightRequest = 1d,
                 BackgroundColor = Color.Black
             };
 

@@ -129,9 +129,8 @@ namespace TelescopeMobile.views.price
                 }
             }
             // urilist starts with a comma and gains ",<rms>" once per label, so two labels of item
-            // 1234 give ",1234,1234". The length check needs more than 8 characters, so a single
-            // label with a short rms number opens no page.
-            if(!string.IsNullOrWhiteSpace(urilist) && urilist.Length > 8)
+            // 1234 give ",1234,1234". With no label to print it stays null and opens no page.
+            if(!string.IsNullOrWhiteSpace(urilist) && urilist.Length > 1)
             {
                 await Browser.OpenAsync("https://pricetags.example/print/pricetag?priceItems=" + urilist);
             }            
@@ -175,11 +174,12 @@ namespace TelescopeMobile.views.price
         }
         private async void load_item_image(int itemRMS, string _itemName)
         {
+            img_item.Source = null;
             try
             {
                 string result = await new GetService().startGet(itemRMS.ToString(), "itemlookup/_scrapImgSingle/", null);
                 // Only a null result is skipped here. A result that is not a valid URI throws in
-                // the Uri constructor, and the catch leaves the image as it was.
+                // the Uri constructor, and the catch leaves no image.
                 if(result != null)
                 {
                     Uri _source = new Uri(result);
@@ -221,11 +221,9 @@ namespace TelescopeMobile.views.price
                     {
                         if(result.Text.Length > 15)
                         {
-                            // For scans longer than 15 characters, characters 1 to 16 are parsed
-                            // as a number, and ToString then drops leading zeros. A scan of
-                            // exactly 16 characters throws here because Substring runs past the
-                            // end, and the catch sends an empty code.
-                            itembcode = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                            // For scans longer than 15 characters, characters 1 to 16 are read
+                            // as a whole number, and ToString then drops leading zeros.
+                            itembcode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                         }
                         else
                         {

@@ -58,12 +58,11 @@ namespace TelescopeMobile.views.recall
                         try
                         {
 
-                            // A scanned code longer than 15 characters takes the 16 characters
-                            // after the first and parses them as a number, so leading zeros drop:
-                            // "0000012345678901234" becomes "12345678901". A code shorter than 17
-                            // characters throws here and the search runs with an empty string.
+                            // A scanned code longer than 15 characters takes up to 16 characters
+                            // after the first and reads them as a whole number, so leading zeros
+                            // drop: "0000012345678901234" becomes "12345678901".
                             if (result.Text.Length > 15)
-                                _searchtext = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                _searchtext = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                             else
                                 _searchtext = result.Text;
                         }

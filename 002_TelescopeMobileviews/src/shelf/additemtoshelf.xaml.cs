@@ -112,7 +112,8 @@ namespace TelescopeMobile.views.shelf
             pickerMM.SelectedIndex = 0;
             txt_itembarcodeEntry.Focus();
             txt_price.IsVisible = false;
-           
+            // The looked-up item is dropped, so Add cannot save an item the form no longer shows.
+            Searchrslt = null;
         }
         async void getIteminfo(string itemBcode)
         {
@@ -132,8 +133,8 @@ namespace TelescopeMobile.views.shelf
                 if (!String.IsNullOrWhiteSpace(response))
                 {
                     item_data _item_Data = JsonConvert.DeserializeObject<item_data>(response);
-                    // Searchrslt is replaced only on success, so after a failed lookup it still
-                    // holds the previous item.
+                    // Searchrslt is replaced only on success; a failed lookup clears the form and
+                    // with it the previous item.
                     Searchrslt = _item_Data;
                     txt_itemname.Text = _item_Data.eng_name + "\n" + _item_Data.ar_name;
                     txt_itembcode.Text = _item_Data.Nat_barcode.ToString();
@@ -159,10 +160,10 @@ namespace TelescopeMobile.views.shelf
 
         private async void recal_detector(string itemBarccode) {
            var reponse = await new GetService().startGet(itemBarccode, "priceRecall/recallList/");
-            if (reponse != null)
+            var rslt = reponse == null ? null : JsonConvert.DeserializeObject<List<recall_model>>(reponse);
+            if (rslt?.Count > 0)
             {
                 // Only the first recall entry's reason is shown.
-                var rslt = JsonConvert.DeserializeObject<List<recall_model>>(reponse);
                 txt_recall_alert.Text = "Recall Alarm for : " + rslt[0].recall_reason;
                 txt_recall_alert.IsVisible = true;
             }
@@ -172,7 +173,7 @@ namespace TelescopeMobile.views.shelf
         }
         private async void btn_itemscan_Clicked(object sender, EventArgs e)
         {
-            if (txt_itembarcodeEntry.Text != null)
+            if (!string.IsNullOrWhiteSpace(txt_itembarcodeEntry.Text))
             {
                 getIteminfo(txt_itembarcodeEntry.Text);
                 fill_expBox(txt_itembarcodeEntry.Text);
@@ -198,12 +199,12 @@ namespace TelescopeMobile.views.shelf
 
                          try
                          {
-                             // Inputs over 15 characters are read as coded barcodes: 16 digits
-                             // after the first character become the lookup code, and the full text
+                             // Inputs over 15 characters are read as coded barcodes: up to 16
+                             // digits after the first character become the lookup code, and the full text
                              // still feeds the expiry pickers.
                              if (result.Text.Length > 15)
                              {
-                                 barcode = Convert.ToDouble(result.Text.Substring(1, 16)).ToString();
+                                 barcode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                                  fill_expBox(result.Text);
                              }
                              else {

@@ -220,10 +220,9 @@ namespace TelescopeMobile.views.shelf
             if (itemBarccode == null) { return null; }
             string _recallAlert = null;
             string _recallJson = await new GetService().startGet(itemBarccode, @"priceRecall/recallList/");
-            if (_recallJson != null)
+            List<recall_model> _recall = _recallJson == null ? null : JsonConvert.DeserializeObject<List<recall_model>>(_recallJson);
+            if (_recall?.Count > 0)
             {
-                List<recall_model> _recall = JsonConvert.DeserializeObject<List<recall_model>>(_recallJson);
-
                 // Only the first recall reason is shown.
                 _recallAlert = "Recall Alarm for : " + _recall[0].recall_reason;
             }
@@ -233,7 +232,7 @@ namespace TelescopeMobile.views.shelf
         private async void btn_itemscan_Clicked(object sender, EventArgs e)
         {
             // Typed text takes priority over opening the camera.
-            if (txt_itembarcodeEntry.Text != null)
+            if (!string.IsNullOrWhiteSpace(txt_itembarcodeEntry.Text))
             {
                 getIteminfo(txt_itembarcodeEntry.Text);
                 txt_itembarcodeEntry.Text = null;
@@ -259,11 +258,11 @@ namespace TelescopeMobile.views.shelf
                     string _itemBcode = null;
                     try
                     {
-                        // A scanned code longer than 15 characters is cut to 16 characters
-                        // starting at index 1. Parsing it as a number drops leading zeros.
+                        // A scanned code longer than 15 characters is cut to at most 16
+                        // characters starting at index 1. Parsing it as a number drops leading zeros.
                         if (result.Text.Length > 15)
                         {
-                            _itemBcode = (Convert.ToDouble(result.Text.Substring(1, 16))).ToString();
+                            _itemBcode = (Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1)))).ToString();
                         }
                         else { _itemBcode = result.Text; }
 
@@ -328,7 +327,7 @@ namespace TelescopeMobile.views.shelf
                     // is longer than five characters; otherwise the Nat barcode is used.
                     if(_itemBcode.rms_code.ToString().Length==9)
                     {
-                        if (_itemBcode.Gtin_barcode.Length > 5) {
+                        if (_itemBcode.Gtin_barcode?.Length > 5) {
                             // Every code is preceded by a comma, so the parameter starts with a
                             // leading comma.
                             _itemContent = _itemContent +"," +_itemBcode.Gtin_barcode.ToString();

@@ -33,9 +33,9 @@ namespace TelescopeMobile.views.shelf {
 
       if (checkingsave) {
         // Strips the commas, so the server batch is identified by digits alone: index 2, amount
-        // 15, store 301, random 47 gives "215301 47" joined as 21530147. Large amounts or store
-        // codes can overflow Int32 and throw here.
-        var printListcodex = System.Convert.ToInt32(printListcode.Replace(",", ""));
+        // 15, store 301, random 47 gives "215301 47" joined as 21530147. Four-digit stores with
+        // large amounts pass Int32, so the digits are read as Int64.
+        var printListcodex = System.Convert.ToInt64(printListcode.Replace(",", ""));
 
         await Browser.OpenAsync("https://print-portal.example/printCategoryBarcode/qrCategory2?printListcode=" + printListcodex, BrowserLaunchMode.SystemPreferred);
 

@@ -18,14 +18,14 @@ namespace TelescopeMobile.views.shelf
     {
         #region constractor and controll event
         /// <summary>
-        /// Items currently recorded on the stand. Filled only when the shelfData response is
-        /// non-blank, and reset to empty after a removal. Start update uses it to choose between
+        /// Items currently recorded on the stand, from the shelfData response; empty when that
+        /// response is blank and after a removal. Start update uses it to choose between
         /// delete, confirm, or carry the items over.
         /// </summary>
         List<standData> stor__Itms = new List<standData>();
         /// <summary>
-        /// History shown by the "Old stand History" button. It keeps the previous stand's list if
-        /// the history request returns blank.
+        /// History shown by the "Old stand History" button; empty when the history request
+        /// returns blank.
         /// </summary>
         List<standData> _oldList = new List<standData>();
         shelfes_data _shelf_basic_data = new shelfes_data();
@@ -78,7 +78,7 @@ namespace TelescopeMobile.views.shelf
         /// then re-create it, and the loop asks for the status again. Any other outcome hides the
         /// indicator and stops.
         /// </summary>
-        private async void getData(String shelfcode)
+        private async System.Threading.Tasks.Task getData(String shelfcode)
         {
             act_indicator.IsRunning = true;
             act_indicator.IsVisible = true;
@@ -94,10 +94,11 @@ namespace TelescopeMobile.views.shelf
 
                 int standStore;
                 // The first four characters must parse to this store's st_code. For example, with
-                // st_code 1234, "1234xyz" passes, while "99" or "abcd..." are rejected. An early
-                // return here leaves the activity indicator running.
+                // st_code 1234, "1234xyz" passes, while "99" or "abcd..." are rejected.
                 if (shelfcode.Length < 4 || !int.TryParse(shelfcode.Substring(0, 4), out standStore) || standStore != TelescopeMobile.services.BaseUri.st_code)
                 {
+                    act_indicator.IsRunning = false;
+                    act_indicator.IsVisible = false;
                     await DisplayAlert(null, "This stand barcode not belong to this store ", "ok");
                     return;
                 }
@@ -130,6 +131,11 @@ namespace TelescopeMobile.views.shelf
                 stor__Itms = _s_data;
                 List_itemsgrid.ItemsSource = _s_data;
             }
+            else
+            {
+                stor__Itms = new List<standData>();
+                List_itemsgrid.ItemsSource = stor__Itms;
+            }
 
             // This is not awaited. _oldList may still hold the previous stand's history until the
             // request completes.
@@ -144,7 +150,10 @@ namespace TelescopeMobile.views.shelf
             txt_shelfbarcode.Text = shelfcode;
             frame_buttons.IsVisible = true;
             labelframe.IsVisible = true;
+            List_itemsgrid.IsVisible = true;
             stack_manual.IsVisible = false;
+            act_indicator.IsRunning = false;
+            act_indicator.IsVisible = false;
         }
         private async void readStandHistory(String standCode)
         {
@@ -153,6 +162,10 @@ namespace TelescopeMobile.views.shelf
             if (!string.IsNullOrWhiteSpace(result))
             {
                 _oldList = JsonConvert.DeserializeObject<List<standData>>(result);
+            }
+            else
+            {
+                _oldList = new List<standData>();
             }
         }
 
@@ -173,8 +186,8 @@ namespace TelescopeMobile.views.shelf
                     stor__Itms = new List<standData> { };
 
                     // Reloads the page in the background without awaiting it. The visibility
-                    // changes that follow run right away, so the reload can show the frame and
-                    // list again before or after them.
+                    // changes that follow run right away, and the reload shows the frame and
+                    // list again once the stand has loaded.
                     getData(txt_shelfbarcode.Text);
                 }
                 else
@@ -208,17 +221,17 @@ namespace TelescopeMobile.views.shelf
         #endregion
 
         /// <summary>
-        /// Starts the reload without awaiting it, so the checks below see the items from the
-        /// previous load. The label may also still show the previous stand.
+        /// Reloads the stand in the entry first, so the checks below see its items; a stand that
+        /// did not load leaves the label on another stand, and nothing is done.
         /// </summary>
         private async void btn_strtupdate_Clicked(object sender, EventArgs e)
         {
             if(txt_shelfbarcode.Text != null)
             {
                 
-                getData(txt_shelfbarcode.Text);
+                await getData(txt_shelfbarcode.Text);
             }
-            if (String.IsNullOrWhiteSpace(txt_shelfcodeLabel.Text))
+            if (String.IsNullOrWhiteSpace(txt_shelfcodeLabel.Text) || txt_shelfbarcode.Text != null && txt_shelfcodeLabel.Text != txt_shelfbarcode.Text)
             {
                 return;
             }
