@@ -320,15 +320,11 @@ namespace TelescopeMobile.views.expArchive
             }
             catch (Exception ex)
             {
-                // Exception details are shown only for ph_code 11656; everyone else gets the
-                // failure message.
+                // Exception details are shown only for ph_code 11656; a failed post is told to
+                // everyone above, since PostService reports failures as false.
                 if (BaseUri.ph_code == 11656)
                 {
                     await DisplayAlert(null, ex.ToString(), "ok");
-                }
-                else
-                {
-                    await DisplayAlert(null, "failed to save item , plz close app and try again", "Ok");
                 }
             }
         }

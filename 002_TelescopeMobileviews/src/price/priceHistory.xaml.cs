@@ -130,7 +130,7 @@ namespace TelescopeMobile.views.price
             }
             // urilist starts with a comma and gains ",<rms>" once per label, so two labels of item
             // 1234 give ",1234,1234". With no label to print it stays null and opens no page.
-            if(!string.IsNullOrWhiteSpace(urilist) && urilist.Length > 1)
+            if(!string.IsNullOrWhiteSpace(urilist))
             {
                 await Browser.OpenAsync("https://pricetags.example/print/pricetag?priceItems=" + urilist);
             }            
