@@ -41,25 +41,25 @@ namespace TelescopeMobile.Models.service
 
             // Falls back to the product page and takes its gallery image. Load and parse errors
             // are swallowed so that the next candidate is tried.
-            var html = shopUri + _itemRMS;
+            var pageUri = shopUri + _itemRMS;
             HtmlWeb web = new HtmlWeb();
             try
             {
-                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                var _node = web.Load(pageUri).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
                 if (_node != null)
-                    return extract_img_path(_node.OuterHtml.ToString());
+                    return extract_img_path(_node.OuterHtml);
             }
             catch
             {
             }
 
 
-            html = shopUri + itemName.Replace(" ", "-");
+            pageUri = shopUri + itemName.Replace(" ", "-");
             try
             {
-                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                var _node = web.Load(pageUri).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
                 if (_node != null)
-                    return extract_img_path(_node.OuterHtml.ToString());
+                    return extract_img_path(_node.OuterHtml);
             }
             catch
             {
@@ -68,20 +68,20 @@ namespace TelescopeMobile.Models.service
 
             // Each later step rewrites the name into a different slug. Any run of hyphens becomes
             // one, so "A - B" gives "A-B".
-            string Please_work = itemName.Replace("&", "");
-            Please_work = Please_work.Replace("/", "-");
-            Please_work = Please_work.Replace(".", "-");
-            Please_work = Please_work.Replace("*", "-");
-            Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
-            Please_work = Please_work.Replace(" ", "-");
-            Please_work = Regex.Replace(Please_work, "-{2,}", "-");
+            string hyphenSlug = itemName.Replace("&", "");
+            hyphenSlug = hyphenSlug.Replace("/", "-");
+            hyphenSlug = hyphenSlug.Replace(".", "-");
+            hyphenSlug = hyphenSlug.Replace("*", "-");
+            hyphenSlug = hyphenSlug.Replace("(refrigerator)", "-refrigerator");
+            hyphenSlug = hyphenSlug.Replace(" ", "-");
+            hyphenSlug = Regex.Replace(hyphenSlug, "-{2,}", "-");
 
-            html = shopUri + Please_work;
+            pageUri = shopUri + hyphenSlug;
             try
             {
-                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                var _node = web.Load(pageUri).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
                 if (_node != null)
-                    return extract_img_path(_node.OuterHtml.ToString());
+                    return extract_img_path(_node.OuterHtml);
             }
             catch
             {
@@ -90,45 +90,45 @@ namespace TelescopeMobile.Models.service
 
             // Differs from the previous step by expanding "H&B " and removing "/" and "+" instead
             // of turning them into hyphens.
-            string Please_work_harder = itemName.Replace("H&B ", "holland-and-barrett ");
-            Please_work_harder = Please_work_harder.Replace("&", "");
-            Please_work_harder = Please_work_harder.Replace("/", "");
-            Please_work_harder = Please_work_harder.Replace("+", "");
-            Please_work_harder = Please_work_harder.Replace(".", "-");
-            Please_work_harder = Please_work_harder.Replace("*", "-");
-            Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
-            Please_work_harder = Please_work_harder.Replace(" ", "-");
-            Please_work_harder = Regex.Replace(Please_work_harder, "-{2,}", "-");
+            string hbSlug = itemName.Replace("H&B ", "holland-and-barrett ");
+            hbSlug = hbSlug.Replace("&", "");
+            hbSlug = hbSlug.Replace("/", "");
+            hbSlug = hbSlug.Replace("+", "");
+            hbSlug = hbSlug.Replace(".", "-");
+            hbSlug = hbSlug.Replace("*", "-");
+            hbSlug = hbSlug.Replace("(refrigerator)", "-refrigerator");
+            hbSlug = hbSlug.Replace(" ", "-");
+            hbSlug = Regex.Replace(hbSlug, "-{2,}", "-");
 
-            html = shopUri + Please_work_harder;
+            pageUri = shopUri + hbSlug;
 
             try
             {
-                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                var _node = web.Load(pageUri).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
                 if (_node != null)
-                    return extract_img_path(_node.OuterHtml.ToString());
+                    return extract_img_path(_node.OuterHtml);
             }
             catch
             {
             }
 
-            string Please_god_fix_the_problem = itemName.Replace("H&B ", "holland-and-barrett ");
+            string hbAmpersandSlug = itemName.Replace("H&B ", "holland-and-barrett ");
             // Here "&" becomes a space, and so a hyphen, instead of being removed.
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("&", " ");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("/", "");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("+", "");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(".", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
-            Please_god_fix_the_problem = Regex.Replace(Please_god_fix_the_problem, "-{2,}", "-");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("&", " ");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("/", "");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("+", "");
+            hbAmpersandSlug = hbAmpersandSlug.Replace(".", "-");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("*", "-");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("(refrigerator)", "-refrigerator");
+            hbAmpersandSlug = hbAmpersandSlug.Replace(" ", "-");
+            hbAmpersandSlug = Regex.Replace(hbAmpersandSlug, "-{2,}", "-");
 
-            html = shopUri + Please_god_fix_the_problem;
+            pageUri = shopUri + hbAmpersandSlug;
             try
             {
-                var _node = web.Load(html).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
+                var _node = web.Load(pageUri).DocumentNode.SelectSingleNode("//img[@class='gallery-placeholder__image']");
                 if (_node != null)
-                    return extract_img_path(_node.OuterHtml.ToString());
+                    return extract_img_path(_node.OuterHtml);
             }
             catch
             {
@@ -165,8 +165,7 @@ namespace TelescopeMobile.Models.service
                 {
                     // The width check needs the full image to be decoded. Any download or decode
                     // error counts as invalid.
-                    var _width = image.Width;
-                    if (_width > 300)
+                    if (image.Width > 300)
                         return true;
                     return false;
                 }
@@ -186,93 +185,93 @@ namespace TelescopeMobile.Models.service
                 itemName = itemName.Substring(0, itemName.Length - 1);
             }
 
-            string imgPath = shopUri + _itemRMS;
-            price = _price_from_offer(imgPath);
+            string pageUri = shopUri + _itemRMS;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
             // When no itemurl is given, the next call loads the same item code page again.
             if (itemurl != null)
             {
-                imgPath = itemurl;
+                pageUri = itemurl;
             }
-            price = _price_from_offer(imgPath);
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
-            imgPath = shopUri + itemName.Replace(" ", "-");
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + itemName.Replace(" ", "-");
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
 
             #region probability 
-            string Please_work = itemName.Replace("&", "");
-            Please_work = Please_work.Replace("/", "-");
-            Please_work = Please_work.Replace(".", "-");
-            Please_work = Please_work.Replace("*", "-");
-            Please_work = Please_work.Replace("(refrigerator)", "-refrigerator");
-            Please_work = Please_work.Replace(" ", "-");
-            Please_work = Regex.Replace(Please_work, "-{2,}", "-");
+            string hyphenSlug = itemName.Replace("&", "");
+            hyphenSlug = hyphenSlug.Replace("/", "-");
+            hyphenSlug = hyphenSlug.Replace(".", "-");
+            hyphenSlug = hyphenSlug.Replace("*", "-");
+            hyphenSlug = hyphenSlug.Replace("(refrigerator)", "-refrigerator");
+            hyphenSlug = hyphenSlug.Replace(" ", "-");
+            hyphenSlug = Regex.Replace(hyphenSlug, "-{2,}", "-");
 
-            imgPath = shopUri + Please_work;
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + hyphenSlug;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
-            string Please_work_harder = itemName.Replace("&", "");
-            Please_work_harder = Please_work_harder.Replace("/", "");
-            Please_work_harder = Please_work_harder.Replace("+", "");
-            Please_work_harder = Please_work_harder.Replace(".", "-");
-            Please_work_harder = Please_work_harder.Replace("*", "-");
-            Please_work_harder = Please_work_harder.Replace("(refrigerator)", "-refrigerator");
-            Please_work_harder = Please_work_harder.Replace(" ", "-");
-            Please_work_harder = Regex.Replace(Please_work_harder, "-{2,}", "-");
+            string strippedSlug = itemName.Replace("&", "");
+            strippedSlug = strippedSlug.Replace("/", "");
+            strippedSlug = strippedSlug.Replace("+", "");
+            strippedSlug = strippedSlug.Replace(".", "-");
+            strippedSlug = strippedSlug.Replace("*", "-");
+            strippedSlug = strippedSlug.Replace("(refrigerator)", "-refrigerator");
+            strippedSlug = strippedSlug.Replace(" ", "-");
+            strippedSlug = Regex.Replace(strippedSlug, "-{2,}", "-");
 
-            imgPath = shopUri + Please_work_harder;
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + strippedSlug;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
             // A name without "H&B " produces the same slug as the previous step.
-            string Please_god_fix_the_problem = itemName.Replace("H&B ", "holland-and-barrett ");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("&", "");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("/", "");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("+", "");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(".", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("*", "-");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace("(refrigerator)", "-refrigerator");
-            Please_god_fix_the_problem = Please_god_fix_the_problem.Replace(" ", "-");
-            Please_god_fix_the_problem = Regex.Replace(Please_god_fix_the_problem, "-{2,}", "-");
+            string hbSlug = itemName.Replace("H&B ", "holland-and-barrett ");
+            hbSlug = hbSlug.Replace("&", "");
+            hbSlug = hbSlug.Replace("/", "");
+            hbSlug = hbSlug.Replace("+", "");
+            hbSlug = hbSlug.Replace(".", "-");
+            hbSlug = hbSlug.Replace("*", "-");
+            hbSlug = hbSlug.Replace("(refrigerator)", "-refrigerator");
+            hbSlug = hbSlug.Replace(" ", "-");
+            hbSlug = Regex.Replace(hbSlug, "-{2,}", "-");
 
-            imgPath = shopUri + Please_god_fix_the_problem;
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + hbSlug;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
-            string Please_god_fix_the_problems = itemName.Replace("H&B ", "holland-and-barrett ");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("&", " ");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("/", "");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("+", "");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(".", "-");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("*", "-");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace("(refrigerator)", "-refrigerator");
-            Please_god_fix_the_problems = Please_god_fix_the_problems.Replace(" ", "-");
-            Please_god_fix_the_problems = Regex.Replace(Please_god_fix_the_problems, "-{2,}", "-");
+            string hbAmpersandSlug = itemName.Replace("H&B ", "holland-and-barrett ");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("&", " ");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("/", "");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("+", "");
+            hbAmpersandSlug = hbAmpersandSlug.Replace(".", "-");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("*", "-");
+            hbAmpersandSlug = hbAmpersandSlug.Replace("(refrigerator)", "-refrigerator");
+            hbAmpersandSlug = hbAmpersandSlug.Replace(" ", "-");
+            hbAmpersandSlug = Regex.Replace(hbAmpersandSlug, "-{2,}", "-");
 
-            imgPath = shopUri + Please_god_fix_the_problems;
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + hbAmpersandSlug;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
 
             // " Dw " and " Tumbler " are removed only when surrounded by spaces.
-            string Please_god_fix_the_problemss= itemName.Replace(" Dw ", "" );
-            Please_god_fix_the_problemss= Please_god_fix_the_problemss.Replace(" Tumbler ", "" );
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("&", " ");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("/", "");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("+", "");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(".", "-");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("*", "-");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace("(refrigerator)", "-refrigerator");
-            Please_god_fix_the_problemss = Please_god_fix_the_problemss.Replace(" ", "-");
-            Please_god_fix_the_problemss = Regex.Replace(Please_god_fix_the_problemss, "-{2,}", "-");
+            string shortNameSlug= itemName.Replace(" Dw ", "" );
+            shortNameSlug= shortNameSlug.Replace(" Tumbler ", "" );
+            shortNameSlug = shortNameSlug.Replace("&", " ");
+            shortNameSlug = shortNameSlug.Replace("/", "");
+            shortNameSlug = shortNameSlug.Replace("+", "");
+            shortNameSlug = shortNameSlug.Replace(".", "-");
+            shortNameSlug = shortNameSlug.Replace("*", "-");
+            shortNameSlug = shortNameSlug.Replace("(refrigerator)", "-refrigerator");
+            shortNameSlug = shortNameSlug.Replace(" ", "-");
+            shortNameSlug = Regex.Replace(shortNameSlug, "-{2,}", "-");
 
-            imgPath = shopUri + Please_god_fix_the_problemss;
-            price = _price_from_offer(imgPath);
+            pageUri = shopUri + shortNameSlug;
+            price = _price_from_offer(pageUri);
             if (price != null) return price;
 
             #endregion
@@ -284,13 +283,13 @@ namespace TelescopeMobile.Models.service
         /// </summary>
         private String _price_from_offer(string _uri)
         {
-            HtmlDocument web;
+            HtmlDocument page;
 
             string _price = null;
             try
             {
-                web = new HtmlWeb().Load(_uri);
-                if (web.DocumentNode.SelectSingleNode("//span[@class='price']") == null)
+                page = new HtmlWeb().Load(_uri);
+                if (page.DocumentNode.SelectSingleNode("//span[@class='price']") == null)
                     return null;
             }
             catch
@@ -301,18 +300,18 @@ namespace TelescopeMobile.Models.service
             {
                 // When a special price block exists, the old-price value inside the product info
                 // is returned instead.
-                var _specialPrice = web.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//span[@class='special-price']");
+                var _specialPrice = page.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//span[@class='special-price']");
                 if (_specialPrice == null)
                 {
                     // Takes the first price span on the page.
-                    _specialPrice = web.DocumentNode.SelectSingleNode("//span[@class='price']");
-                    _price = _priceNumberOnly(_specialPrice.InnerHtml.ToString());
+                    _specialPrice = page.DocumentNode.SelectSingleNode("//span[@class='price']");
+                    _price = _priceNumberOnly(_specialPrice.InnerHtml);
                     return _priceNumberOnly(_price);
                 }
                 if (_specialPrice != null)
                 {
-                    _specialPrice = web.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//div[@class='product-info-price']//span[@class='old-price']//span[@class='price']");
-                    _price = _priceNumberOnly(_specialPrice.InnerHtml.ToString());
+                    _specialPrice = page.DocumentNode.SelectSingleNode("//div[@class='product-info-main']//div[@class='product-info-price']//span[@class='old-price']//span[@class='price']");
+                    _price = _priceNumberOnly(_specialPrice.InnerHtml);
                 }
             }
             catch

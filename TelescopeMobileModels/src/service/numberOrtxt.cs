@@ -8,7 +8,7 @@ namespace TelescopeMobile.Models.service
         {
             try
             {
-                var _num =Convert.ToDouble( txtcode);
+                Convert.ToDouble(txtcode);
                 return true;
             }
             catch (Exception)

@@ -25,10 +25,8 @@ namespace TelescopeMobile.Models.service
                     var byteArrayPage = webClient.DownloadData(speedUri);
                     var dateTimeTwo = DateTime.UtcNow;
 
-                    var speed = Math.Round(
+                    return Math.Round(
                         (byteArrayPage.Length / 1024d / ((dateTimeTwo - dateTimeOne).TotalSeconds)) , 2);
-
-                    return speed;
                 }
             }
             catch

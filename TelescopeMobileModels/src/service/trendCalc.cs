@@ -17,24 +17,24 @@ namespace TelescopeMobile.Models.service
             }
 
             var _date180 = Convert.ToInt32(new dateToInt().dateToint(180).ToString().Substring(0, 6));
-            var _date21 = Convert.ToInt32(new dateToInt().dateToint(0).ToString().Substring(0, 6));
-            double _inc = 0;
+            var _dateNow = Convert.ToInt32(new dateToInt().dateToint(0).ToString().Substring(0, 6));
+            double _factor = 0;
 
             if (itemDate < _date180)
-            if (itemDate < _date21)
+            if (itemDate < _dateNow)
             {
-                _inc = 1;
+                _factor = 1;
             }
             else
             {
                 // Counts the months between the yyyyMM numbers as 30 days each. For example,
                 // 202406 - 202403 is 3 months, 90 days, and 90 / 180 gives 0.5.
-                _inc = ((_date180 / 100 - itemDate / 100) * 12 + _date180 % 100 - itemDate % 100) * 30d / 180;
+                _factor = ((_date180 / 100 - itemDate / 100) * 12 + _date180 % 100 - itemDate % 100) * 30d / 180;
             }
 
             // Rounds to two decimals through text formatting.
-            _inc = Convert.ToDouble(_inc.ToString("F"));
-            return _inc;
+            _factor = Convert.ToDouble(_factor.ToString("F"));
+            return _factor;
         }
     }
 }

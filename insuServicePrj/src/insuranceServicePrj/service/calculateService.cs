@@ -11,7 +11,7 @@ namespace insuranceServicePrj.service
         /// </summary>
         public int accurateDose(double _calculatedDose, bool isAntibiotic, bool isBupa)
         {
-            int c = 0;
+            int packs = 0;
 
             if (isBupa &&(!isAntibiotic))
             {
@@ -20,17 +20,17 @@ namespace insuranceServicePrj.service
                 if (_calculatedDose % 1 == 0.5)
                     _calculatedDose += 0.01;
 
-                c = (int)Math.Round(_calculatedDose, MidpointRounding.ToEven);
+                packs = (int)Math.Round(_calculatedDose, MidpointRounding.ToEven);
             }
             else
             {
                 if (_calculatedDose % 1 > 0)
-                    c = (int)Math.Floor(_calculatedDose) + 1;
+                    packs = (int)Math.Floor(_calculatedDose) + 1;
                 else
-                    c = (int)_calculatedDose;
+                    packs = (int)_calculatedDose;
             }
 
-            return c;
+            return packs;
         }
 
         /// <summary>
@@ -39,16 +39,14 @@ namespace insuranceServicePrj.service
         /// </summary>
         public double _insulinCalculate(double _totalUnits, double _dayUnits, double _days)
         {
-            double result = _dayUnits * _days / _totalUnits;
-            return result;
+            return _dayUnits * _days / _totalUnits;
         }
 
         public double _DropsCalculate(double _totalUnits, double _freq, double _days)
         {
             // Days divided by the days one pack lasts. For example, 60 days at 10 units per day
             // with a 300-unit pack gives 2.0.
-            double result = _days / (_totalUnits / _freq);
-            return result;
+            return _days / (_totalUnits / _freq);
         }
 
         public double _TabletCalculate(double _totalUnits, double _dayUnits, double _days)
@@ -64,8 +62,7 @@ namespace insuranceServicePrj.service
             if (_totalUnits == 7)
                 _totalUnits = 7.5;
 
-            double result = _dayUnits * _days / _totalUnits;
-            return result;
+            return _dayUnits * _days / _totalUnits;
         }
     }
 }
