@@ -17,12 +17,12 @@ namespace TelescopeMobile.views.Login
         {
             InitializeComponent();
             RequestPermissionAsync();
-            activateDarkMood();
+            activateDarkMode();
             loadIcons();
 
         }
 
-        void activateDarkMood()
+        void activateDarkMode()
         {
             BackgroundColor = Color.FromHex("#024854");
 
@@ -37,7 +37,6 @@ namespace TelescopeMobile.views.Login
         void loadIcons()
         {
 
-            var twitter = ImageSource.FromResource("TelescopeMobile.imgs.social.twitter01.png");
             var linked = ImageSource.FromResource("TelescopeMobile.imgs.social.linkedin01.png");
             var whatsapp = ImageSource.FromResource("TelescopeMobile.imgs.social.whatsapp01.png");
             var workplace = ImageSource.FromResource("TelescopeMobile.imgs.icons.workplace.png");
@@ -168,23 +167,23 @@ namespace TelescopeMobile.views.Login
         {
             try
             {
-                var UpdateResult = await new GetService().startGet("0", "allowentry/CheckVersion/", null);
+                var versionJson = await new GetService().startGet("0", "allowentry/CheckVersion/", null);
 
 
-                var myUpdateList = JsonConvert.DeserializeObject<Models.service.versionBase.versionModel>(UpdateResult);
+                var latestVersion = JsonConvert.DeserializeObject<Models.service.versionBase.versionModel>(versionJson);
 
                 var base_ver = new Models.service.versionBase();
 
 
-                if (myUpdateList.android_ver > base_ver.current_ver().android_ver)
+                if (latestVersion.android_ver > base_ver.current_ver().android_ver)
                 {
                     if (Xamarin.Forms.Device.RuntimePlatform == "Android")
                     {
-                        updatelink = myUpdateList.android_link;
+                        updatelink = latestVersion.android_link;
                     }
                     else if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
                     {
-                        updatelink = myUpdateList.ios_link;
+                        updatelink = latestVersion.ios_link;
                     }
 
                     return true;
@@ -224,7 +223,7 @@ namespace TelescopeMobile.views.Login
             btn_signIn_Clicked(null, null);
         }
 
-        async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        async void btnLbl_register_Tapped(object sender, EventArgs e)
         {
             btnLbl_register.IsEnabled = false;
             activity_indicator.IsRunning = true;

@@ -55,11 +55,11 @@ namespace TelescopeMobile.views.Login
                            userdata.device = "iOS";
                }
 
-                var respo = new PostService<stores_users>();
+                var postService = new PostService<stores_users>();
 
-                var isionline = await respo.startPost(userdata, "allowentry/addUser/", null);
+                var added = await postService.startPost(userdata, "allowentry/addUser/", null);
 
-                if (isionline)
+                if (added)
                 {
                     await DisplayAlert("Success", "new user created Successfully, try sign in now", "Ok");
                 }

@@ -18,15 +18,15 @@ namespace TelescopeMobile.views.admin
         {
             // Resource names are assembly name, folder path and file name joined by dots; a wrong
             // name gives no icon rather than an exception.
-            ImageSource intemporada_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.recall.png");
-            ImageSource export_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.priceicon.png");
-            ImageSource newaudit_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.statics.png");
-            ImageSource fup_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.checklist.png");
+            ImageSource recall_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.recall.png");
+            ImageSource price_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.priceicon.png");
+            ImageSource statics_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.statics.png");
+            ImageSource checklist_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.checklist.png");
 
-            list_recall.Icon = intemporada_icon;
-            list_neoprice.Icon = export_icon;
-            list_statics.Icon = newaudit_icon;
-            list_updates.Icon = fup_icon;
+            list_recall.Icon = recall_icon;
+            list_neoprice.Icon = price_icon;
+            list_statics.Icon = statics_icon;
+            list_updates.Icon = checklist_icon;
         }
     }
 }

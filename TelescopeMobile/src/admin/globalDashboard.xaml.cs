@@ -60,10 +60,10 @@ namespace TelescopeMobile.views.admin
               
                 activitystack_topstores.IsVisible = true;
 
-               string _neoJson = await new GetService().startGet(BaseUri.deviceID, "statics/dbstatue/");
-               if (!String.IsNullOrWhiteSpace(_neoJson))
+               string _storesJson = await new GetService().startGet(BaseUri.deviceID, "statics/dbstatue/");
+               if (!String.IsNullOrWhiteSpace(_storesJson))
                {
-                    list_topStoreQTY = JsonConvert.DeserializeObject<List<listStore_obj>>(_neoJson);
+                    list_topStoreQTY = JsonConvert.DeserializeObject<List<listStore_obj>>(_storesJson);
                     // Ordered by share count, highest first; the raw list stays in server order.
                     List_storesQty.ItemsSource = list_topStoreQTY.OrderByDescending(a => a.store_qty);
                }

@@ -24,27 +24,27 @@ namespace TelescopeMobile.views.admin
 			InitializeComponent ();
             // The display size is in physical pixels, so dividing by density gives the layout
             // units Forms expects. For example, 1080 px at density 3 gives 360.
-            stack_main.WidthRequest = (DeviceDisplay.MainDisplayInfo.Width) / DeviceDisplay.MainDisplayInfo.Density;
-            stack_main.HeightRequest = (DeviceDisplay.MainDisplayInfo.Height) / DeviceDisplay.MainDisplayInfo.Density;
-            ImageSource ims = ImageSource.FromResource("TelescopeMobile.imgs.icons.saveicon.png");
-            btn_changeprice.ImageSource = ims;
+            stack_main.WidthRequest = DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density;
+            stack_main.HeightRequest = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
+            ImageSource save_icon = ImageSource.FromResource("TelescopeMobile.imgs.icons.saveicon.png");
+            btn_changeprice.ImageSource = save_icon;
         }
         private  async void btn_readpricefile_Clicked(object sender, EventArgs e)
         {
             // A cancelled pick returns null. The list is then replaced with an empty one, which
             // clears any previously loaded prices.
-            string getFile = await openCSV();
-            List<model_pricefile> ls = new List<model_pricefile>() { };
-            if (getFile != null)
+            string filePath = await openCSV();
+            List<model_pricefile> priceRows = new List<model_pricefile>() { };
+            if (filePath != null)
             {
-                using (StreamReader reader = new StreamReader(getFile))
+                using (StreamReader reader = new StreamReader(filePath))
                 {
                     // The file has no header row. Columns are matched by position through the
                     // Index attributes on model_pricefile, so the first row is read as data.
-                    CsvConfiguration cc = new CsvConfiguration(CultureInfo.InvariantCulture) { HasHeaderRecord = false };
-                    using (CsvReader readfile = new CsvReader(reader, cc, false))
+                    CsvConfiguration config = new CsvConfiguration(CultureInfo.InvariantCulture) { HasHeaderRecord = false };
+                    using (CsvReader csv = new CsvReader(reader, config, false))
                     {
-                        ls = readfile.GetRecords<model_pricefile>().ToList();
+                        priceRows = csv.GetRecords<model_pricefile>().ToList();
                     }
                 }
             }
@@ -54,7 +54,7 @@ namespace TelescopeMobile.views.admin
             // marked valid and given the same pricecode and update date.
             try
             {
-                _price_list= ls.Select(a => new priceUpdateHistory { pricecode = 0, rms=Convert.ToInt32(a.rms, CultureInfo.InvariantCulture), name_en=a.name_en,name_ar=a.name_ar,category=a.category,barcode=a.barcode,oldPrice=Convert.ToDouble(a.oldPrice, CultureInfo.InvariantCulture),newPrice=Convert.ToDouble(a.newPrice, CultureInfo.InvariantCulture),valid=true, updateDate=new dateToInt().dateToint(0) }).ToList();
+                _price_list= priceRows.Select(a => new priceUpdateHistory { pricecode = 0, rms=Convert.ToInt32(a.rms, CultureInfo.InvariantCulture), name_en=a.name_en,name_ar=a.name_ar,category=a.category,barcode=a.barcode,oldPrice=Convert.ToDouble(a.oldPrice, CultureInfo.InvariantCulture),newPrice=Convert.ToDouble(a.newPrice, CultureInfo.InvariantCulture),valid=true, updateDate=new dateToInt().dateToint(0) }).ToList();
             }
             catch
             {
@@ -95,10 +95,10 @@ namespace TelescopeMobile.views.admin
             {
                 return;
             }
-            PostService<List<priceUpdateHistory>> b = new PostService<List<priceUpdateHistory>>();
+            PostService<List<priceUpdateHistory>> postService = new PostService<List<priceUpdateHistory>>();
             // The screen is cleared only when the post reports success. On failure the loaded list
             // is kept, so it can be sent again.
-            if (await b.startPost(_price_list, "priceRecall/neoPriceChange/",null))
+            if (await postService.startPost(_price_list, "priceRecall/neoPriceChange/",null))
             {
                 neoprice_listview.ItemsSource = new List<priceUpdateHistory> { };
                 _price_list = new List<priceUpdateHistory> { };

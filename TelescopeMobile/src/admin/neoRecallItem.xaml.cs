@@ -54,15 +54,15 @@ namespace TelescopeMobile.views.admin
 
                 // btnAdd stays disabled until this lookup returns, so an entry can only be added
                 // for an item that was found.
-                var res = await new services.GetService().startGet(itemBcode, "itemlookup/srch/");
+                var reply = await new services.GetService().startGet(itemBcode, "itemlookup/srch/");
 
-                if (!string.IsNullOrWhiteSpace(res))
+                if (!string.IsNullOrWhiteSpace(reply))
                 {
-                    var post = Newtonsoft.Json.JsonConvert.DeserializeObject<item_data>(res);
-                    txt_itemname.Text = post.eng_name;
+                    var item = Newtonsoft.Json.JsonConvert.DeserializeObject<item_data>(reply);
+                    txt_itemname.Text = item.eng_name;
 
-                    _tmpItem.item_name = new extract_en_name().return_eng_name(post.eng_name, post.ar_name);
-                    _tmpItem.rms = post.rms_code;
+                    _tmpItem.item_name = new extract_en_name().return_eng_name(item.eng_name, item.ar_name);
+                    _tmpItem.rms = item.rms_code;
                 }
                 else
                 {
@@ -112,7 +112,7 @@ namespace TelescopeMobile.views.admin
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await Navigation.PopAsync();
-                        txt_itembcode.Text = result.Text.Trim().ToString();
+                        txt_itembcode.Text = result.Text.Trim();
 
                         string _tmp_itembcode = null;
 

@@ -27,8 +27,7 @@ namespace TelescopeMobile.views.dashboard
             var show_list = Newtonsoft.Json.JsonConvert.DeserializeObject<List<categoryList>>(searching_data);
             foreach (categoryList item in show_list)
             {
-                var Check_accuracy = 1 - (new TelescopeMobile.Models.service.dateToInt().dateToint(0) - Convert.ToDouble(item.shelf_lastupdate)) / (Convert.ToDouble(new TelescopeMobile.Models.service.dateToInt().dateToint(0)) - new TelescopeMobile.Models.service.dateToInt().dateToint(-90));
-                item.complete_percent = Check_accuracy;
+                item.complete_percent = 1 - (new TelescopeMobile.Models.service.dateToInt().dateToint(0) - Convert.ToDouble(item.shelf_lastupdate)) / (Convert.ToDouble(new TelescopeMobile.Models.service.dateToInt().dateToint(0)) - new TelescopeMobile.Models.service.dateToInt().dateToint(-90));
                 // Expects at least 6 characters, yyyyMMdd-style: 20240315 becomes 2024/03/15. A
                 // shorter value throws.
                 item.shelf_lastupdate = item.shelf_lastupdate.Substring(0,4) + "/" + item.shelf_lastupdate.Substring(4, 2)+"/"+item.shelf_lastupdate.Substring(6, item.shelf_lastupdate.Length-6);

@@ -37,7 +37,7 @@ namespace TelescopeMobile.views.dashboard
 			// zone list stays hidden.
 			if (json == null)
 				return;
-			static_results resultList = JsonConvert.DeserializeObject<static_results>(json.ToString());
+			static_results resultList = JsonConvert.DeserializeObject<static_results>(json);
 			// Replaces the empty instance made in the constructor; until this completes, showList
 			// holds only default values.
 			showList = resultList;
@@ -178,14 +178,14 @@ namespace TelescopeMobile.views.dashboard
             {
                 return;
             }
-			category_showlist resultList = JsonConvert.DeserializeObject<category_showlist>(json.ToString());
+			category_showlist resultList = JsonConvert.DeserializeObject<category_showlist>(json);
 
 			txt_noitems.Text = "Store items: " + resultList.shelf_itmNo.ToString();
 			txt_noExitms.Text = "Expire itms: " + resultList.shelf_expNo.ToString();
 			// An accuracy figure over 100 % is possible when the current quantity exceeds the past
 			// one; a past quantity of zero shows 0 %.
-			double accutcay_p = resultList.shelf_qty_past == 0 ? 0 : (Convert.ToDouble(resultList.shelf_qty_now) / Convert.ToDouble(resultList.shelf_qty_past)) * 100;
-			txt_chkAcuurate.Text = "Accuracy:" + accutcay_p.ToString("F") + " %";
+			double accuracy_p = resultList.shelf_qty_past == 0 ? 0 : (Convert.ToDouble(resultList.shelf_qty_now) / Convert.ToDouble(resultList.shelf_qty_past)) * 100;
+			txt_chkAcuurate.Text = "Accuracy:" + accuracy_p.ToString("F") + " %";
 
 		}
 

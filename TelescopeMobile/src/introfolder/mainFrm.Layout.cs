@@ -15,7 +15,7 @@ namespace TelescopeMobile.views.introfolder
     public partial class mainFrm : ContentPage
     {
         /// <summary>
-        /// Assigned outside the shown code; nothing here creates the scanner or the HTTP client.
+        /// Not used on this page.
         /// </summary>
         MobileBarcodeScanner scanner;
         HttpClient ghttpClint = null;

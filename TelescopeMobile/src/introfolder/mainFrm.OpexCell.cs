@@ -57,8 +57,8 @@ namespace TelescopeMobile.views.introfolder {
                 TextColor = Color.White,
                 HorizontalTextAlignment = TextAlignment.Center,
             };
-            // In this format string the "{00}" placeholder pads a numeric value to two digits. A
-            // DateTime uses its default text, and null gives an empty label.
+            // "{00}" is placeholder index 0, so the bound value follows the prefix in its default
+            // string form, and null gives an empty label.
             expDateLabel.SetBinding(Label.TextProperty, "expDate", stringFormat: "Expire date {00}");
 
             // The badge stack and its frame share one teal colour, so the 3-unit frame padding
@@ -66,7 +66,7 @@ namespace TelescopeMobile.views.introfolder {
             var badgeLayout = new StackLayout {
                 Orientation = StackOrientation.Vertical,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
-                BackgroundColor = new Color(0.23529411852359772, 0.45490196347236633, 0.501960813999176, 1),
+                BackgroundColor = Color.FromRgb(60, 116, 128),
                 VerticalOptions = LayoutOptions.Center,
             };
             badgeLayout.Children.Add(rmsLabel);
@@ -76,7 +76,7 @@ namespace TelescopeMobile.views.introfolder {
                 CornerRadius = 0f,
                 IsClippedToBounds = true,
                 Padding = new Thickness(3),
-                BackgroundColor = new Color(0.23529411852359772, 0.45490196347236633, 0.501960813999176, 1),
+                BackgroundColor = Color.FromRgb(60, 116, 128),
                 HorizontalOptions = LayoutOptions.End,
                 Content = badgeLayout,
             };

@@ -21,7 +21,7 @@ namespace TelescopeMobile.views.introfolder
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class mainFrm : ContentPage
     {
-        List<archiveItems_WithImage> _loadTOPTREndList = new List<archiveItems_WithImage>();
+        List<archiveItems_WithImage> _topTrendList = new List<archiveItems_WithImage>();
 
         public mainFrm()
         {
@@ -269,7 +269,7 @@ namespace TelescopeMobile.views.introfolder
         }
 
         /// <summary>
-        /// Fills the trending list and keeps the full result in _loadTOPTREndList, so the category
+        /// Fills the trending list and keeps the full result in _topTrendList, so the category
         /// filter can filter it without a new request.
         /// </summary>
         async void trend_items()
@@ -292,11 +292,11 @@ namespace TelescopeMobile.views.introfolder
                 // empty, so the spinner is always hidden and the list shown afterwards.
                 if (!string.IsNullOrWhiteSpace(trendMsg))
                 {
-                    _loadTOPTREndList = JsonConvert.DeserializeObject<List<archiveItems_WithImage>>(trendMsg);
+                    _topTrendList = JsonConvert.DeserializeObject<List<archiveItems_WithImage>>(trendMsg);
                     
                         // The first display is sorted by itemTrend, highest first; a category
                         // change later sets ItemsSource from the unsorted cached list.
-                        List_trendItems.ItemsSource = _loadTOPTREndList.OrderByDescending(a => a.itemTrend).ToList();
+                        List_trendItems.ItemsSource = _topTrendList.OrderByDescending(a => a.itemTrend).ToList();
                    
                 }
             }
@@ -476,11 +476,11 @@ namespace TelescopeMobile.views.introfolder
             {
                 // The filter matches CatName exactly, so the name returned by get_CatName must be
                 // spelled the same as the server's CatName values.
-                List_trendItems.ItemsSource = _loadTOPTREndList.Where(x => x.CatName == cat_name).ToList();
+                List_trendItems.ItemsSource = _topTrendList.Where(x => x.CatName == cat_name).ToList();
             }
             else
             {
-                List_trendItems.ItemsSource = _loadTOPTREndList;
+                List_trendItems.ItemsSource = _topTrendList;
             }
             
 
