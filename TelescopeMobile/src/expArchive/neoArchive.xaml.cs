@@ -14,7 +14,7 @@ namespace TelescopeMobile.views.expArchive
     public partial class neoArchive : ContentPage
     {
         List<Models.stores_archive> _tmpList = new List<Models.stores_archive>();
-        Models.stores_archive _tmpSingledate = new Models.stores_archive();
+        Models.stores_archive _tmpSingleItem = new Models.stores_archive();
 
         List<Models.item_data> listResult = new List<Models.item_data>();
         Models.shelfes_data shelf_data;
@@ -99,11 +99,11 @@ namespace TelescopeMobile.views.expArchive
                     txt_itembcode.Text = _itemData.Nat_barcode.ToString();
 
                     load_item_image(_itemData.rms_code, _itemData.eng_name);
-                    _tmpSingledate.RMS = _itemData.rms_code;
-                    _tmpSingledate.item_name_ar = _itemData.ar_name;
-                    _tmpSingledate.item_name_en = _itemData.eng_name;
-                    _tmpSingledate.GTINorBarcode = Convert.ToDouble(_itemData.Nat_barcode);
-                    _tmpSingledate.store_code = BaseUri.st_code;
+                    _tmpSingleItem.RMS = _itemData.rms_code;
+                    _tmpSingleItem.item_name_ar = _itemData.ar_name;
+                    _tmpSingleItem.item_name_en = _itemData.eng_name;
+                    _tmpSingleItem.GTINorBarcode = Convert.ToDouble(_itemData.Nat_barcode);
+                    _tmpSingleItem.store_code = BaseUri.st_code;
 
                     btnAdd.IsEnabled = true;
                     // Indexes follow the order of the category picker's items in the page markup;
@@ -156,10 +156,10 @@ namespace TelescopeMobile.views.expArchive
             }
         }
 
-        private async void recal_detector(string itemBarccode)
+        private async void recal_detector(string itemBarcode)
         {
             var client = new GetService();
-            var recalData = await client.startGet(itemBarccode, "priceRecall/recallList/");
+            var recalData = await client.startGet(itemBarcode, "priceRecall/recallList/");
             var recallInfo = recalData == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.recall_model>>(recalData);
             if (recallInfo?.Count > 0)
             {
@@ -198,7 +198,7 @@ namespace TelescopeMobile.views.expArchive
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
                         await Navigation.PopAsync();
-                        this.txt_itembcode.Text = result.Text.Trim().ToString();
+                        this.txt_itembcode.Text = result.Text.Trim();
 
                         string itemCode;
                         try
@@ -230,40 +230,40 @@ namespace TelescopeMobile.views.expArchive
                 // Concatenating the four-digit year before the two-digit month gives a yyyyMM
                 // number, e.g. "2025" + "03" becomes 202503, so a later month always compares as a
                 // larger number.
-                _tmpSingledate.expDate = Convert.ToInt32(pickerYY.SelectedItem.ToString() + pickerMM.SelectedItem.ToString());
-                _tmpSingledate.CatName = pickerCat.SelectedItem.ToString();
-                _tmpList.Add(_tmpSingledate);
+                _tmpSingleItem.expDate = Convert.ToInt32(pickerYY.SelectedItem.ToString() + pickerMM.SelectedItem.ToString());
+                _tmpSingleItem.CatName = pickerCat.SelectedItem.ToString();
+                _tmpList.Add(_tmpSingleItem);
 
                 if (shelf_data != null)
                 {
                     // The location is only saved when a stand has been loaded; shelf_data is set
                     // to null whenever a stand lookup fails.
-                    saveLocation(_tmpSingledate, Convert.ToInt32(shelf_data.shelf_barcode));
+                    saveLocation(_tmpSingleItem, shelf_data.shelf_barcode);
                 }
 
                 //this item if to be added in opex past new store code 999
                 if (check_OpxAdd.IsChecked)
                 {
-                    var _tmpBigsales = _tmpSingledate.expDate;
+                    var _itemExpDate = _tmpSingleItem.expDate;
                     var _opExdate = new dateToInt().dateToint(60);
 
                     string phCode = BaseUri.ph_code.ToString();
                     // The opex copy is only added when the expiry is no later than the yyyyMM
                     // taken from the first six digits of dateToint(60), and when ph_code has at
                     // most five digits.
-                    if (_tmpBigsales <= Convert.ToInt32(_opExdate.ToString().Substring(0, 6)) && phCode.ToString().Length <= 5)
+                    if (_itemExpDate <= Convert.ToInt32(_opExdate.ToString().Substring(0, 6)) && phCode.Length <= 5)
                     {
-                        Models.stores_archive _tmdata2 = new Models.stores_archive();
-                        _tmdata2.item_name_en = _tmpSingledate.item_name_en;
-                        _tmdata2.item_name_ar = _tmpSingledate.item_name_ar;
-                        _tmdata2.RMS = _tmpSingledate.RMS;
-                        _tmdata2.GTINorBarcode = _tmpSingledate.GTINorBarcode;
-                        _tmdata2.expDate = _tmpSingledate.expDate;
-                        _tmdata2.CatName = _tmpSingledate.CatName;
+                        Models.stores_archive _opexItem = new Models.stores_archive();
+                        _opexItem.item_name_en = _tmpSingleItem.item_name_en;
+                        _opexItem.item_name_ar = _tmpSingleItem.item_name_ar;
+                        _opexItem.RMS = _tmpSingleItem.RMS;
+                        _opexItem.GTINorBarcode = _tmpSingleItem.GTINorBarcode;
+                        _opexItem.expDate = _tmpSingleItem.expDate;
+                        _opexItem.CatName = _tmpSingleItem.CatName;
                         // The extra copy carries the same item data under store code 999, so a
                         // single post sends both records.
-                        _tmdata2.store_code = 999;
-                        _tmpList.Add(_tmdata2);
+                        _opexItem.store_code = 999;
+                        _tmpList.Add(_opexItem);
                     }
                     else
                     {
@@ -272,7 +272,7 @@ namespace TelescopeMobile.views.expArchive
                 }
 
                 //restart item temp
-                _tmpSingledate = new Models.stores_archive();
+                _tmpSingleItem = new Models.stores_archive();
                 btnAdd.IsEnabled = false;
                 addToArchive(_tmpList);//add item to archive
                 // A new list is created instead of clearing the old one, because the post started
@@ -434,7 +434,7 @@ namespace TelescopeMobile.views.expArchive
         {
             var _newItem = new Models.store_items();
             _newItem.shelf_barcode = _standCode;
-            _newItem.storeCode = Convert.ToInt32(BaseUri.st_code);
+            _newItem.storeCode = BaseUri.st_code;
             _newItem.item_name_ar = _item.item_name_ar;
             _newItem.item_name_en = _item.item_name_en;
             _newItem.RMS = _item.RMS;

@@ -54,17 +54,17 @@ namespace TelescopeMobile.views.expArchive
             if (pickerDate.SelectedItem == null)
                 return;
 
-            var get_str = "";
+            var query = "";
             if (local_report)
-            { get_str = BaseUri.st_code.ToString(); }
+            { query = BaseUri.st_code.ToString(); }
             else
-            { get_str = "0"; }
+            { query = "0"; }
 
             // Dropping the space turns "2024 03" into "2024030"-style yyyyMM text, e.g. "202403".
-            var stsrt_date = pickerDate.SelectedItem.ToString().Replace(" ", "");
+            var month = pickerDate.SelectedItem.ToString().Replace(" ", "");
 
             // Query is "store,yyyyMM,category,0", e.g. "0,202403,5,0" for all stores, Wellness.
-            get_str = get_str + "," + stsrt_date + "," + cat_type() + ",0";
+            query = query + "," + month + "," + cat_type() + ",0";
 
 
 
@@ -72,15 +72,15 @@ namespace TelescopeMobile.views.expArchive
             this.activity_indicator.IsVisible = true;
             this.activity_indicator.IsRunning = true;
 
-            var getHttp = await new GetService().startGet(get_str, "archive/returnMonth/");
+            var reply = await new GetService().startGet(query, "archive/returnMonth/");
 
-            if (!string.IsNullOrWhiteSpace(getHttp))
+            if (!string.IsNullOrWhiteSpace(reply))
             {
 
 
                 // An empty or whitespace response skips binding, leaving the list cleared.
-                List<archiveItems_WithImage> obj = JsonConvert.DeserializeObject<List<archiveItems_WithImage>>(getHttp);
-                List_itemsArchive.ItemsSource = obj;
+                List<archiveItems_WithImage> items = JsonConvert.DeserializeObject<List<archiveItems_WithImage>>(reply);
+                List_itemsArchive.ItemsSource = items;
 
             }
 
@@ -98,19 +98,18 @@ namespace TelescopeMobile.views.expArchive
             if (pickerDate.SelectedItem == null)
                 return;
 
-            var get_str = "";
+            var query = "";
             if (local_report)
-            { get_str = BaseUri.st_code.ToString(); }
+            { query = BaseUri.st_code.ToString(); }
             else
-            { get_str = "0"; }
+            { query = "0"; }
 
-            var stsrt_date = pickerDate.SelectedItem.ToString().Replace(" ", "");
+            var month = pickerDate.SelectedItem.ToString().Replace(" ", "");
 
             // Built exactly as in filter so the printed report matches the listed query.
-            get_str = get_str + "," + stsrt_date + "," + cat_type() + ",0";
+            query = query + "," + month + "," + cat_type() + ",0";
            
-            string url_open = null;
-            url_open = "https://reports.example/print/expirearchive?srchDate=" + get_str;
+            string url_open = "https://reports.example/print/expirearchive?srchDate=" + query;
 
 
             try

@@ -20,7 +20,7 @@ namespace TelescopeMobile.views.freezer
     {
         List<fridgeSheet> _tmpList = new List<fridgeSheet>();
         fridgeSheet _tmpSingleItem = new fridgeSheet();
-        List<fridgeSheet> namesOfitems = new List<fridgeSheet>();
+        List<fridgeSheet> fridgeItems = new List<fridgeSheet>();
 
         public freezerSheet()
         {
@@ -134,7 +134,7 @@ namespace TelescopeMobile.views.freezer
                    async () =>
                     {
                         await Navigation.PopAsync();
-                        txt_itembcode.Text = result.Text.Trim().ToString();
+                        txt_itembcode.Text = result.Text.Trim();
                         string itemCode = null;
 
                         try
@@ -190,14 +190,14 @@ namespace TelescopeMobile.views.freezer
                 return;
             try
             {
-                var result=new retrieveExpdate()._gtinExpdate(bCode);
-                if (result.MMonth > 0 && result.YYear > 0)
+                var exp=new retrieveExpdate()._gtinExpdate(bCode);
+                if (exp.MMonth > 0 && exp.YYear > 0)
                 {
                     // Selecting a year outside the listed range leaves the year picker unchanged.
-                    this.pickerYY.SelectedItem = result.YYear.ToString();
+                    this.pickerYY.SelectedItem = exp.YYear.ToString();
                     // Month items sit at the index equal to the month number because the blank
                     // entry is at 0, so month 3 selects "03".
-                    this.pickerMM.SelectedIndex = result.MMonth;
+                    this.pickerMM.SelectedIndex = exp.MMonth;
                 }
 
                 
@@ -205,7 +205,7 @@ namespace TelescopeMobile.views.freezer
             catch{
             }
         }
-        private async void Button_Clicked(object sender, EventArgs e)
+        private async void btn_print_Clicked(object sender, EventArgs e)
         {
             btn_print.Text = "wait ...";
             btn_print.IsEnabled = false;
@@ -241,12 +241,11 @@ namespace TelescopeMobile.views.freezer
         private async void load_fridge_items()
         {
             pickerItem.Items.Add("");
-            string result;
-             result = await (new GetService()).startGet("0", "archive/fridgeAllItems/");
+            string result = await (new GetService()).startGet("0", "archive/fridgeAllItems/");
                     if (!string.IsNullOrWhiteSpace(result))
                     {
                         List<fridgeSheet> itemObject = JsonConvert.DeserializeObject<List<fridgeSheet>>(result);
-                            namesOfitems = itemObject;
+                            fridgeItems = itemObject;
                             foreach (var item in itemObject)
                             {
                                 pickerItem.Items.Add(item.item_name_en);
@@ -261,8 +260,8 @@ namespace TelescopeMobile.views.freezer
 
             if (pickerItem.SelectedIndex == 0)
                 return;
-            // Picker entries are offset by one from namesOfitems because of the blank first entry.
-            txt_itembarcodeEntry.Text = namesOfitems[pickerItem.SelectedIndex - 1].RMS.ToString();
+            // Picker entries are offset by one from fridgeItems because of the blank first entry.
+            txt_itembarcodeEntry.Text = fridgeItems[pickerItem.SelectedIndex - 1].RMS.ToString();
             getIteminfo(txt_itembarcodeEntry.Text);
         }
 

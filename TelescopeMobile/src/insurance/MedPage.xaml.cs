@@ -57,9 +57,9 @@ namespace TelescopeMobile.views.insurance
             // For example, rms 123, 2 units with both eyes, 30 days and Bupa gives
             // "123,4,30,true". The order rms, units, days, insurance must match what the service
             // splits on.
-            string _startup = _rms +","+ units.ToString() +","+ _days + ","+ _is_insurance;
-            string _res = await new GetService().startGet(_startup, "insu/calcDose/", null);
-            txt_quantity.Text = _res;
+            string _query = _rms +","+ units.ToString() +","+ _days + ","+ _is_insurance;
+            string _quantity = await new GetService().startGet(_query, "insu/calcDose/", null);
+            txt_quantity.Text = _quantity;
 
         }
 
@@ -75,7 +75,7 @@ namespace TelescopeMobile.views.insurance
                 return;
             }
             picker_days.Items.Clear();
-            picker_days.Title = _selectedItem.FreqType.ToString();
+            picker_days.Title = _selectedItem.FreqType;
             if (_selectedItem.medicine_type == "tablet" || _selectedItem.medicine_type == "antibiotic")
             {
                 if (_selectedItem.units > 6)
@@ -143,7 +143,7 @@ namespace TelescopeMobile.views.insurance
             {
                 // Throws for non-numeric text, which sends the search to the description match in
                 // the catch block.
-                double _check = Convert.ToDouble(_itemsrch);
+                Convert.ToDouble(_itemsrch);
                 string _jsonResult=await new GetService().startGet(_itemsrch, "itemlookup/srch/", null);
                 if (!string.IsNullOrWhiteSpace(_jsonResult))
                 {

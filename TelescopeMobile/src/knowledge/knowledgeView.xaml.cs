@@ -23,10 +23,9 @@ namespace TelescopeMobile.views.knowledge
 
         private async void LoadList()
         {
-            List<item_Knowledge> _item_knowledge = new List<item_Knowledge>();
             // The rows bind to productImg, productName and productNote, so those names must match
             // the deserialized fields.
-            _item_knowledge = JsonConvert.DeserializeObject<List<item_Knowledge>>(await new GetService().startGet("0", "itemlookup/knowledge", null));
+            List<item_Knowledge> _item_knowledge = JsonConvert.DeserializeObject<List<item_Knowledge>>(await new GetService().startGet("0", "itemlookup/knowledge", null));
             
             knowledge_listview.ItemsSource = _item_knowledge;
         }

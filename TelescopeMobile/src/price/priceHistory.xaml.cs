@@ -30,8 +30,7 @@ namespace TelescopeMobile.views.price
             activity_indic.IsRunning = true;
             activity_indic.IsVisible = true;
             string jsonResult = await new GetService().startGet("0", "priceRecall/priceHistoryList", null);
-            List<priceHistoryObject> result = new List<priceHistoryObject>();
-            result = JsonConvert.DeserializeObject<List<priceHistoryObject>>(jsonResult);
+            List<priceHistoryObject> result = JsonConvert.DeserializeObject<List<priceHistoryObject>>(jsonResult);
             foreach(var x in result)
             {
                 // A batch is marked new when its integer updateDate is greater than dateToint(-5).
@@ -145,18 +144,16 @@ namespace TelescopeMobile.views.price
                 if(!string.IsNullOrWhiteSpace(result))
                 {
                     stack_detailes.IsVisible = true;
-                    var jsonResult = result;
-
-                    priceUpdateHistory itemList = JsonConvert.DeserializeObject<priceUpdateHistory>(jsonResult);
+                    priceUpdateHistory priceItem = JsonConvert.DeserializeObject<priceUpdateHistory>(result);
                     {
-                        txt_itemname.Text = itemList.name_en + "\n" + itemList.name_ar;
-                        txt_itembcode.Text = itemList.barcode.ToString();
-                        txt_Oldprice.Text = "Old price " + itemList.oldPrice.ToString();
-                        txt_Newprice.Text = "New price " + itemList.newPrice.ToString();
-                        txt_taskDate.Text = "Task Date " + itemList.updateDate.ToString();
+                        txt_itemname.Text = priceItem.name_en + "\n" + priceItem.name_ar;
+                        txt_itembcode.Text = priceItem.barcode;
+                        txt_Oldprice.Text = "Old price " + priceItem.oldPrice.ToString();
+                        txt_Newprice.Text = "New price " + priceItem.newPrice.ToString();
+                        txt_taskDate.Text = "Task Date " + priceItem.updateDate.ToString();
                         // The image loads with its own error handling, so a failed image lookup
                         // never hides the item details shown above.
-                        load_item_image(itemList.rms, itemList.name_en);
+                        load_item_image(priceItem.rms, priceItem.name_en);
                     }
                 }
                 else
@@ -182,9 +179,7 @@ namespace TelescopeMobile.views.price
                 // the Uri constructor, and the catch leaves no image.
                 if(result != null)
                 {
-                    Uri _source = new Uri(result);
-                    ImageSource imgsource = ImageSource.FromUri(_source);
-                    img_item.Source = imgsource;
+                    img_item.Source = ImageSource.FromUri(new Uri(result));
                     img_item.IsVisible = true;
                 }
 
@@ -214,7 +209,7 @@ namespace TelescopeMobile.views.price
                 scanPage.IsScanning = false;
                 Device.BeginInvokeOnMainThread(async () => {
                     await Navigation.PopAsync();
-                    txt_itembcode.Text = result.Text.Trim().ToString();                   
+                    txt_itembcode.Text = result.Text.Trim();                   
 
                     string itembcode = null;
                     try

@@ -17,22 +17,22 @@ namespace TelescopeMobile.views.recall
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class recall_exp_report : ContentPage
     {
-        int fun_number;
+        int report_mode;
         List<store_items> recall_exp_list = new List<store_items>();
         /// <summary>
-        /// fun_no selects the list: 1 loads recalled items, 2 loads expired items; any other value
+        /// mode selects the list: 1 loads recalled items, 2 loads expired items; any other value
         /// loads nothing and the indicator keeps spinning.
         /// </summary>
-        public recall_exp_report(int fun_no)
+        public recall_exp_report(int mode)
         {
             InitializeComponent();
-            fun_number = fun_no;
-            if (fun_no == 1)
+            report_mode = mode;
+            if (mode == 1)
             {
                 makelist_recall();
             }
 
-            if (fun_no == 2)
+            if (mode == 2)
             {
                 makelist_exp(); 
             }
@@ -45,9 +45,9 @@ namespace TelescopeMobile.views.recall
         {
 
             txt_title.Text = "Recalled items at your store";
-            GetService GetService = new GetService();
+            GetService getService = new GetService();
 
-            string return_string = await GetService.startGet(BaseUri.st_code.ToString(), "priceRecall/recallLocations/", null);
+            string return_string = await getService.startGet(BaseUri.st_code.ToString(), "priceRecall/recallLocations/", null);
             // The reply replaces the whole list rather than adding to it, so a reload never shows
             // rows twice.
             recall_exp_list = JsonConvert.DeserializeObject<List<store_items>>(return_string);
@@ -61,9 +61,9 @@ namespace TelescopeMobile.views.recall
         {
 
             txt_title.Text = "Expired items at your store";
-            GetService GetService = new GetService();
+            GetService getService = new GetService();
 
-            string return_string = await GetService.startGet(BaseUri.st_code.ToString(), "recall_exp_list/retrive_expList/", null);
+            string return_string = await getService.startGet(BaseUri.st_code.ToString(), "recall_exp_list/retrive_expList/", null);
             recall_exp_list = JsonConvert.DeserializeObject<List<store_items>>(return_string);
 
             show_list();
@@ -88,8 +88,8 @@ namespace TelescopeMobile.views.recall
 
             if (answer)
             {
-                PostService<store_items> PostService = new PostService<store_items>();
-                bool post_result = await PostService.startPost(selected_fromList , "recall_exp_list/remove_item/", null); // post_result return true or false.....
+                PostService<store_items> postService = new PostService<store_items>();
+                bool post_result = await postService.startPost(selected_fromList , "recall_exp_list/remove_item/", null); // post_result return true or false.....
 
                 // On a failed post nothing changes, so the same item can be confirmed again.
                 if (post_result) // if post false then list view not affected ,, it still the same ....,,
@@ -99,12 +99,12 @@ namespace TelescopeMobile.views.recall
                     // Clearing the source first empties the list while the reload runs, so the
                     // removed item cannot be tapped again before the service answers.
                     List_recall.ItemsSource = new List<store_items>();
-                    if (fun_number == 1)
+                    if (report_mode == 1)
                     {
                         makelist_recall();
                     }
 
-                    if (fun_number == 2)
+                    if (report_mode == 2)
                     {
                         makelist_exp();
                     }

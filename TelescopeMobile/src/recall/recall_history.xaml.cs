@@ -52,7 +52,7 @@ namespace TelescopeMobile.views.recall
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await Navigation.PopAsync();
-                        txt_itembarcodeEntry.Text = result.Text.Trim().ToString();
+                        txt_itembarcodeEntry.Text = result.Text.Trim();
 
                         string _searchtext;
                         try
