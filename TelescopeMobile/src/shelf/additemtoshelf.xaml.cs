@@ -20,7 +20,7 @@ namespace TelescopeMobile.views.shelf
         List<store_items> neoitem = new List<store_items>();
         string Stand_code;
         string cat_Type;
-        item_data Searchrslt = new item_data();
+        item_data searchResult = new item_data();
         List<item_data> listResult = new List<item_data>();
 
         public additemtoshelf(string stand_code, string catType, List<store_items> oldList = null )
@@ -29,7 +29,6 @@ namespace TelescopeMobile.views.shelf
             fill_picker();
             Stand_code = stand_code;
             cat_Type = catType;
-            BaseUri baseUri = new BaseUri();
            
             if (oldList != null)
             {
@@ -66,7 +65,7 @@ namespace TelescopeMobile.views.shelf
 
         private void btnAdd_Clicked(object sender, EventArgs e)
         {
-            if (Searchrslt == null)
+            if (searchResult == null)
             {
               return;
             }
@@ -75,26 +74,26 @@ namespace TelescopeMobile.views.shelf
             if (pickerMM.SelectedIndex < 1 || pickerYY.SelectedIndex < 1){
                 return;
             }
-            string barcodeType = null;
+            string barcode = null;
             // A GTIN of "-" means none is known, so the national barcode is sent in its place.
-            if (Searchrslt.Gtin_barcode == "-")
+            if (searchResult.Gtin_barcode == "-")
             {
-                barcodeType = Searchrslt.Nat_barcode.ToString();
+                barcode = searchResult.Nat_barcode.ToString();
             }
             else
             {
-                barcodeType = Searchrslt.Gtin_barcode;
+                barcode = searchResult.Gtin_barcode;
             }
 
             store_items store_items = new store_items
             {
                 shelf_barcode = Convert.ToInt32(Stand_code),
-                storeCode = Convert.ToInt32(BaseUri.st_code),
-                item_name_en = Searchrslt.eng_name,
-                item_name_ar = Searchrslt.ar_name,
-                RMS = Searchrslt.rms_code,
+                storeCode = BaseUri.st_code,
+                item_name_en = searchResult.eng_name,
+                item_name_ar = searchResult.ar_name,
+                RMS = searchResult.rms_code,
                
-                GTINorBarcode = Convert.ToDouble(barcodeType),
+                GTINorBarcode = Convert.ToDouble(barcode),
                      exp_date =  Convert.ToInt32(pickerYY.SelectedItem.ToString()+pickerMM.SelectedItem.ToString()),
                    addn_date = new dateToInt().dateToint(0), 
                 item_img = "",
@@ -113,7 +112,7 @@ namespace TelescopeMobile.views.shelf
             txt_itembarcodeEntry.Focus();
             txt_price.IsVisible = false;
             // The looked-up item is dropped, so Add cannot save an item the form no longer shows.
-            Searchrslt = null;
+            searchResult = null;
         }
         async void getIteminfo(string itemBcode)
         {
@@ -133,9 +132,9 @@ namespace TelescopeMobile.views.shelf
                 if (!String.IsNullOrWhiteSpace(response))
                 {
                     item_data _item_Data = JsonConvert.DeserializeObject<item_data>(response);
-                    // Searchrslt is replaced only on success; a failed lookup clears the form and
+                    // searchResult is replaced only on success; a failed lookup clears the form and
                     // with it the previous item.
-                    Searchrslt = _item_Data;
+                    searchResult = _item_Data;
                     txt_itemname.Text = _item_Data.eng_name + "\n" + _item_Data.ar_name;
                     txt_itembcode.Text = _item_Data.Nat_barcode.ToString();
                     txt_price.Text = _item_Data.item_price.ToString() + " SAR";
@@ -158,13 +157,13 @@ namespace TelescopeMobile.views.shelf
             }
         }
 
-        private async void recal_detector(string itemBarccode) {
-           var reponse = await new GetService().startGet(itemBarccode, "priceRecall/recallList/");
-            var rslt = reponse == null ? null : JsonConvert.DeserializeObject<List<recall_model>>(reponse);
-            if (rslt?.Count > 0)
+        private async void recal_detector(string itemBarcode) {
+           var response = await new GetService().startGet(itemBarcode, "priceRecall/recallList/");
+            var recalls = response == null ? null : JsonConvert.DeserializeObject<List<recall_model>>(response);
+            if (recalls?.Count > 0)
             {
                 // Only the first recall entry's reason is shown.
-                txt_recall_alert.Text = "Recall Alarm for : " + rslt[0].recall_reason;
+                txt_recall_alert.Text = "Recall Alarm for : " + recalls[0].recall_reason;
                 txt_recall_alert.IsVisible = true;
             }
             else {
@@ -194,7 +193,7 @@ namespace TelescopeMobile.views.shelf
                          // runs against this page on the main thread.
                          await Navigation.PopAsync();
 
-                         txt_itembcode.Text = result.Text.Trim().ToString();
+                         txt_itembcode.Text = result.Text.Trim();
                          string barcode = null;
 
                          try
@@ -260,9 +259,9 @@ namespace TelescopeMobile.views.shelf
             if (!notDuplicated(_store_Items))
                 return;
             
-           bool rspns =  await new PostService<store_items>().startPost(_store_Items, "shelfCom/neoShelfitms/", null);
+           bool saved =  await new PostService<store_items>().startPost(_store_Items, "shelfCom/neoShelfitms/", null);
 
-            if (rspns == true)
+            if (saved == true)
             {
                 // Newest item goes to the top of the list.
                 neoitem.Insert(0, _store_Items);

@@ -64,10 +64,9 @@ namespace TelescopeMobile.views.shelf
         }
         string create_random_shelfbarcode()
         {
-            BaseUri baseuri = new BaseUri();
-            Random rv = new Random();
+            Random random = new Random();
             //set the random number to shelfcode value
-           randomcode = Convert.ToInt32(BaseUri.st_code.ToString() + rv.Next(1,99999).ToString());
+           randomcode = Convert.ToInt32(BaseUri.st_code.ToString() + random.Next(1,99999).ToString());
             txt_shelfcode.Text = randomcode.ToString();
             barcode_view.BarcodeValue = randomcode.ToString();
             

@@ -101,7 +101,7 @@ namespace TelescopeMobile.views.shelf
 
                         // The tax is added to the net price and rounded to two decimals. For
                         // example, 10.00 at a VAT of 15 gives 10 * 115 / 100 = 11.50.
-                        txt_price.Text = Convert.ToDouble((_pSale * (100 + _vat)) / 100).ToString("F");
+                        txt_price.Text = ((_pSale * (100 + _vat)) / 100).ToString("F");
                         // The stored price is parsed back from the two-decimal text, so queued
                         // tags carry the same rounded value the label shows.
                         _item.item_price = Convert.ToDouble(((_pSale * (100 + _vat)) / 100).ToString("F"));
@@ -175,7 +175,7 @@ namespace TelescopeMobile.views.shelf
                 await DisplayAlert(null, "You reach the maximum no. to print , please print this first and then start again", "Ok");
                 return; 
             }
-            double _tmpNo = 0;
+            double _sheets = 0;
             for (int i = 0; i < Convert.ToInt32(txt_qtyNo.Text); i++)
             {
                 listWithImage _temp = new listWithImage();
@@ -193,17 +193,17 @@ namespace TelescopeMobile.views.shelf
             }
             // The count is shown in sheets. For example, 27 copies shows 1.50. Red marks an exact
             // whole number of sheets, such as 36 copies giving 2.00.
-            if ((Convert.ToDouble(_listwithimg.Count) % 18) == 0)
+            if (_listwithimg.Count % 18 == 0)
             {
-                _tmpNo = (Convert.ToDouble(_listwithimg.Count)) / 18;
-                txt_pageNo.Text = _tmpNo.ToString("F");
+                _sheets = _listwithimg.Count / 18d;
+                txt_pageNo.Text = _sheets.ToString("F");
                 txt_pageNo.TextColor = Color.Red;
 
             }
             else
             {
-                _tmpNo = (Convert.ToDouble(_listwithimg.Count)) / 18;
-                txt_pageNo.Text = _tmpNo.ToString("F");
+                _sheets = _listwithimg.Count / 18d;
+                txt_pageNo.Text = _sheets.ToString("F");
                 txt_pageNo.TextColor = Color.Black;
 
             }
@@ -215,11 +215,11 @@ namespace TelescopeMobile.views.shelf
             clear_box();
         }
 
-        async Task<string> recal_detector(string itemBarccode)
+        async Task<string> recal_detector(string itemCode)
         {
-            if (itemBarccode == null) { return null; }
+            if (itemCode == null) { return null; }
             string _recallAlert = null;
-            string _recallJson = await new GetService().startGet(itemBarccode, @"priceRecall/recallList/");
+            string _recallJson = await new GetService().startGet(itemCode, @"priceRecall/recallList/");
             List<recall_model> _recall = _recallJson == null ? null : JsonConvert.DeserializeObject<List<recall_model>>(_recallJson);
             if (_recall?.Count > 0)
             {
@@ -254,7 +254,7 @@ namespace TelescopeMobile.views.shelf
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Navigation.PopAsync();
-                    txt_itembcode.Text = result.Text.Trim().ToString();
+                    txt_itembcode.Text = result.Text.Trim();
                     string _itemBcode = null;
                     try
                     {
@@ -262,7 +262,7 @@ namespace TelescopeMobile.views.shelf
                         // characters starting at index 1. Parsing it as a number drops leading zeros.
                         if (result.Text.Length > 15)
                         {
-                            _itemBcode = (Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1)))).ToString();
+                            _itemBcode = Convert.ToInt64(result.Text.Substring(1, Math.Min(16, result.Text.Length - 1))).ToString();
                         }
                         else { _itemBcode = result.Text; }
 
@@ -319,26 +319,26 @@ namespace TelescopeMobile.views.shelf
             {
                 if (_listwithimg.Count==0) { return; }
 
-                string _itemContent =null;
+                string _barcodes =null;
 
-                foreach (item_data _itemBcode in _listwithimg)
+                foreach (item_data _item in _listwithimg)
                 {
                     // Only items whose rms_code has nine digits are sent. The GTIN is used when it
                     // is longer than five characters; otherwise the Nat barcode is used.
-                    if(_itemBcode.rms_code.ToString().Length==9)
+                    if(_item.rms_code.ToString().Length==9)
                     {
-                        if (_itemBcode.Gtin_barcode?.Length > 5) {
+                        if (_item.Gtin_barcode?.Length > 5) {
                             // Every code is preceded by a comma, so the parameter starts with a
                             // leading comma.
-                            _itemContent = _itemContent +"," +_itemBcode.Gtin_barcode.ToString();
+                            _barcodes = _barcodes +"," +_item.Gtin_barcode;
                         } 
-                        else { _itemContent = _itemContent + "," +_itemBcode.Nat_barcode.ToString(); }
+                        else { _barcodes = _barcodes + "," +_item.Nat_barcode.ToString(); }
                     }
                     
                 }
                 // The comma-separated barcodes are passed in the query string to the tag-printing
                 // page.
-                await Browser.OpenAsync("https://labels.example/print/pricetag?priceItems="+_itemContent, BrowserLaunchMode.SystemPreferred);
+                await Browser.OpenAsync("https://labels.example/print/pricetag?priceItems="+_barcodes, BrowserLaunchMode.SystemPreferred);
             }
             catch { }
         }

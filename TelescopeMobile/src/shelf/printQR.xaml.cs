@@ -28,16 +28,16 @@ namespace TelescopeMobile.views.shelf {
 
 
       // print qrcode
-      bool checkingsave = await new PostService<string>().startPost(printListcode, "shelfCom/printqrcode/");
+      bool saved = await new PostService<string>().startPost(printListcode, "shelfCom/printqrcode/");
       //end print qrcode
 
-      if (checkingsave) {
+      if (saved) {
         // Strips the commas, so the server batch is identified by digits alone: index 2, amount
         // 15, store 301, random 47 gives "215301 47" joined as 21530147. Four-digit stores with
         // large amounts pass Int32, so the digits are read as Int64.
-        var printListcodex = System.Convert.ToInt64(printListcode.Replace(",", ""));
+        var printListNumber = System.Convert.ToInt64(printListcode.Replace(",", ""));
 
-        await Browser.OpenAsync("https://print-portal.example/printCategoryBarcode/qrCategory2?printListcode=" + printListcodex, BrowserLaunchMode.SystemPreferred);
+        await Browser.OpenAsync("https://print-portal.example/printCategoryBarcode/qrCategory2?printListcode=" + printListNumber, BrowserLaunchMode.SystemPreferred);
 
         //clear
         txt_no_qrcode.Text = "";
@@ -55,8 +55,8 @@ namespace TelescopeMobile.views.shelf {
     }
 
     private async System.Threading.Tasks.Task<bool> check_validity() {
-      int xqr = 0;
-      bool parsingResult = Int32.TryParse(txt_no_qrcode.Text, out xqr);
+      int amount = 0;
+      bool parsingResult = Int32.TryParse(txt_no_qrcode.Text, out amount);
       // A non-numeric amount is blanked, so the whitespace check below rejects it.
       if (parsingResult == false) {
         txt_no_qrcode.Text = "";

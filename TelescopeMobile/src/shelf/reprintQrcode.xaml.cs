@@ -31,16 +31,16 @@ namespace TelescopeMobile.views.shelf
         }
         private void fill_list(int standCode)
         {
-            shelfes_data db = new shelfes_data();
+            shelfes_data stand = new shelfes_data();
             
-                db.Id = qrcode_List.Count + 1;
-                db.shelf_barcode = standCode;
+                stand.Id = qrcode_List.Count + 1;
+                stand.shelf_barcode = standCode;
                 // The fifth digit of the stand code selects the category; codes shorter than five
                 // digits throw here.
-                db.qrcodeImg = new catName().get_CatName(Convert.ToInt32(standCode.ToString().Substring(4,1)));
-                db.printCode = prnt_code;
+                stand.qrcodeImg = new catName().get_CatName(Convert.ToInt32(standCode.ToString().Substring(4,1)));
+                stand.printCode = prnt_code;
             
-            qrcode_List.Add(db);
+            qrcode_List.Add(stand);
             // Resetting ItemsSource to null forces the ListView to redraw, since a plain List
             // raises no change events.
             scannedList.ItemsSource = null;
@@ -53,7 +53,7 @@ namespace TelescopeMobile.views.shelf
         {
             try
             {
-                int a = Convert.ToInt32(txt_standcode.Text);
+                int standCode = Convert.ToInt32(txt_standcode.Text);
                 // Only stand codes starting with this store's code are accepted; others are
                 // silently ignored.
                 if(txt_standcode.Text.Substring(0,4)!= BaseUri.st_code.ToString())
@@ -61,7 +61,7 @@ namespace TelescopeMobile.views.shelf
                     return;
                 }
                
-                fill_list(a);
+                fill_list(standCode);
             }
             catch
             {

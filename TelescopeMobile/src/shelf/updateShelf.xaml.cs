@@ -22,7 +22,7 @@ namespace TelescopeMobile.views.shelf
         /// response is blank and after a removal. Start update uses it to choose between
         /// delete, confirm, or carry the items over.
         /// </summary>
-        List<standData> stor__Itms = new List<standData>();
+        List<standData> stand_items = new List<standData>();
         /// <summary>
         /// History shown by the "Old stand History" button; empty when the history request
         /// returns blank.
@@ -56,12 +56,12 @@ namespace TelescopeMobile.views.shelf
                 getData(txt_shelfbarcode.Text);
                 return;
             }
-            var sp = new ZXingScannerPage();
-            await Navigation.PushAsync(sp);
+            var scanPage = new ZXingScannerPage();
+            await Navigation.PushAsync(scanPage);
 
-            sp.OnScanResult += (result) =>
+            scanPage.OnScanResult += (result) =>
             {
-                sp.IsScanning = false;
+                scanPage.IsScanning = false;
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
@@ -106,14 +106,14 @@ namespace TelescopeMobile.views.shelf
                 bool re_use_stand  = await DisplayAlert(null, "This stand barcode not available as a result of not using for a long time\n are you sure you want to re-use it ? ", "Yes","Cancel");
                 if (re_use_stand)
                 {
-                    TelescopeMobile.services.PostService<string> put_service = new TelescopeMobile.services.PostService<string>();
+                    TelescopeMobile.services.PostService<string> post_service = new TelescopeMobile.services.PostService<string>();
                     // The body and route put st_code straight before the code with no comma,
                     // unlike the "code,shelf" form used by the other calls.
-                    var stand_re__create = await put_service.startPost(TelescopeMobile.services.BaseUri.st_code.ToString() + shelfcode, "shelfCom/recreateShelf/" + TelescopeMobile.services.BaseUri.st_code.ToString() + shelfcode);
+                    var recreated = await post_service.startPost(TelescopeMobile.services.BaseUri.st_code.ToString() + shelfcode, "shelfCom/recreateShelf/" + TelescopeMobile.services.BaseUri.st_code.ToString() + shelfcode);
 
                     // After a successful re-create, the status is requested again. If the server
                     // still answers blank, the re-use prompt shows again.
-                    if (stand_re__create) continue;
+                    if (recreated) continue;
                     
                 }
                 act_indicator.IsRunning = false;
@@ -121,20 +121,19 @@ namespace TelescopeMobile.views.shelf
                 return;
             }
 
-            string result2 = await new TelescopeMobile.services.GetService().startGet(TelescopeMobile.services.BaseUri.st_code + "," + shelfcode, "shelfCom/shelfData/");
+            string itemsJson = await new TelescopeMobile.services.GetService().startGet(TelescopeMobile.services.BaseUri.st_code + "," + shelfcode, "shelfCom/shelfData/");
             // The status JSON is only deserialized further down. A malformed status response would
             // throw after the item list has already been replaced.
             txt_note.IsVisible = false;
-            if (!string.IsNullOrWhiteSpace(result2))
+            if (!string.IsNullOrWhiteSpace(itemsJson))
             {
-                List<standData> _s_data = JsonConvert.DeserializeObject<List<standData>>(result2);
-                stor__Itms = _s_data;
-                List_itemsgrid.ItemsSource = _s_data;
+                stand_items = JsonConvert.DeserializeObject<List<standData>>(itemsJson);
+                List_itemsgrid.ItemsSource = stand_items;
             }
             else
             {
-                stor__Itms = new List<standData>();
-                List_itemsgrid.ItemsSource = stor__Itms;
+                stand_items = new List<standData>();
+                List_itemsgrid.ItemsSource = stand_items;
             }
 
             // This is not awaited. _oldList may still hold the previous stand's history until the
@@ -183,7 +182,7 @@ namespace TelescopeMobile.views.shelf
                 {
                     await DisplayAlert(null, "All item are removed successfully", "Ok");
                    
-                    stor__Itms = new List<standData> { };
+                    stand_items = new List<standData> { };
 
                     // Reloads the page in the background without awaiting it. The visibility
                     // changes that follow run right away, and the reload shows the frame and
@@ -239,7 +238,7 @@ namespace TelescopeMobile.views.shelf
 
             // No items recorded: the stand is cleared on the server before going to the add-item
             // page, with no confirmation needed.
-            if (stor__Itms.Count == 0)
+            if (stand_items.Count == 0)
             {
              
                     var del_result = await new TelescopeMobile.services.PostService<string>().startPost(TelescopeMobile.services.BaseUri.st_code.ToString() + "," + txt_shelfcodeLabel.Text, "shelfCom/shelftodel/");
@@ -254,7 +253,7 @@ namespace TelescopeMobile.views.shelf
 
             }
             else
-            if (stor__Itms.First().addn_date < new dateToInt().dateToint(-45))
+            if (stand_items.First().addn_date < new dateToInt().dateToint(-45))
             {
                 bool _ans = await DisplayAlert("", "Be careful , Update stand will clear the current recorded items , are you sure to continue ?\nتحذير ، تحديث الاستاند سيؤدي لحذف الاصناف المسجلة سابقا ، هل تريد الاستمرار ؟", "Yes", "Cancel");
                 if (_ans)
@@ -276,7 +275,7 @@ namespace TelescopeMobile.views.shelf
             {
                 // Recent items are copied into store_items so the add-item page starts from the
                 // current list rather than an empty stand.
-                List<TelescopeMobile.Models.store_items> itms = stor__Itms.Select(_item => new TelescopeMobile.Models.store_items { Id = _item.Id, item_name_ar = _item.item_name_ar, item_name_en = _item.item_name_en, RMS = _item.RMS, GTINorBarcode = _item.GTINorBarcode, shelf_barcode = _item.shelf_barcode, storeCode = _item.storeCode, exp_date = _item.exp_date, addn_date = _item.addn_date,
+                List<TelescopeMobile.Models.store_items> itms = stand_items.Select(_item => new TelescopeMobile.Models.store_items { Id = _item.Id, item_name_ar = _item.item_name_ar, item_name_en = _item.item_name_en, RMS = _item.RMS, GTINorBarcode = _item.GTINorBarcode, shelf_barcode = _item.shelf_barcode, storeCode = _item.storeCode, exp_date = _item.exp_date, addn_date = _item.addn_date,
                     item_img = _item.item_img, colorItem = _item.colorItem
 
                 }).ToList();
@@ -297,7 +296,7 @@ namespace TelescopeMobile.views.shelf
         private void btn_CurrentItems_Clicked(object sender, EventArgs e)
         {
             List_itemsgrid.ItemsSource = new List<standData> { };
-            List_itemsgrid.ItemsSource = stor__Itms;
+            List_itemsgrid.ItemsSource = stand_items;
             btn_oldItems.BackgroundColor = Color.White;
             btn_CurrentItems.BackgroundColor = Color.Orange;
         }
