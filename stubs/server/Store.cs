@@ -430,7 +430,7 @@ namespace TelescopeServer
             if (p.Length < 4 || !double.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var units)
                 || !double.TryParse(p[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var days) || !bool.TryParse(p[3], out var bupa))
                 return null;
-            var med = new readMedicinceList().mecdicineList().FirstOrDefault(m => m.rms.ToString() == p[0]);
+            var med = new readMedicinceList().medicineList().FirstOrDefault(m => m.rms.ToString() == p[0]);
             if (med == null) return null;
             var calc = new CalculateService();
             double packs = med.medicine_type switch

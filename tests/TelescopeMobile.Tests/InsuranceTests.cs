@@ -39,7 +39,7 @@ namespace TelescopeMobile.Tests
         [Fact]
         public void MedicineList_ReadsEveryTypeFromTheEmbeddedFile()
         {
-            var list = new readMedicinceList().mecdicineList();
+            var list = new readMedicinceList().medicineList();
             Assert.Equal(new[] { "antibiotic", "drops", "insulin", "tablet" },
                 list.Select(m => m.medicine_type).Distinct().OrderBy(t => t));
             var crestor = list.Single(m => m.rms == 100200306);

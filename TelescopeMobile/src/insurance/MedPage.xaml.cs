@@ -23,7 +23,7 @@ namespace TelescopeMobile.views.insurance
             InitializeComponent();
             // The full list must be loaded into BaseUri before prepareList and the description
             // search read it.
-            BaseUri.mecdicineList = new readMedicinceList().mecdicineList();
+            BaseUri.medicineList = new readMedicinceList().medicineList();
             // Insulin matches the radio button that is checked by default in the XAML.
             prepareList("insulin");
         }
@@ -117,7 +117,7 @@ namespace TelescopeMobile.views.insurance
           /// </summary>
           void prepareList(string _type)
         {
-            _subMedList = (from _sub in BaseUri.mecdicineList.ToList()
+            _subMedList = (from _sub in BaseUri.medicineList.ToList()
                                   where _sub.medicine_type == _type
                                   orderby _sub.english_description
                                   select _sub).ToList();
@@ -174,7 +174,7 @@ namespace TelescopeMobile.views.insurance
             }
             catch (FormatException)
             {
-                List<fileDbModel> subList = BaseUri.mecdicineList.Where(i => i.english_description.ToLower().Contains(_itemsrch.ToLower())).ToList();
+                List<fileDbModel> subList = BaseUri.medicineList.Where(i => i.english_description.ToLower().Contains(_itemsrch.ToLower())).ToList();
                 if (subList.Count > 0)
                 {
                     _subMedList = subList;

@@ -13,6 +13,6 @@ namespace insuServicePrj.service
         /// <summary>
         /// This stays null until something assigns it.
         /// </summary>
-        public static List<fileDbModel> mecdicineList { get; set; }
+        public static List<fileDbModel> medicineList { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace insuServicePrj.service
         /// <summary>
         /// Reads every row of the embedded medicine CSV into a list.
         /// </summary>
-        public List<fileDbModel> mecdicineList()
+        public List<fileDbModel> medicineList()
         {
             List<fileDbModel> data = new List<fileDbModel>();
 
