@@ -170,7 +170,7 @@ namespace TelescopeMobile.Tests
             show
             tap btn_med
             show
-            select Listvieww 0
+            select List_stands 0
             back
             back
             tap btn_recallview

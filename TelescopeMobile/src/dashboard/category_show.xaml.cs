@@ -33,12 +33,12 @@ namespace TelescopeMobile.views.dashboard
                 item.shelf_lastupdate = item.shelf_lastupdate.Substring(0,4) + "/" + item.shelf_lastupdate.Substring(4, 2)+"/"+item.shelf_lastupdate.Substring(6, item.shelf_lastupdate.Length-6);
 
             }
-            Listvieww.ItemsSource = show_list;
+            List_stands.ItemsSource = show_list;
             activity_indicator.IsVisible = false;
             stack_main.IsVisible = true;
         }
 
-        private async void ListView_ItemSelected(System.Object sender, SelectedItemChangedEventArgs e)
+        private async void List_stands_ItemSelected(System.Object sender, SelectedItemChangedEventArgs e)
         {
             category_showlist selectView = e.SelectedItem as category_showlist;
             // selectView is null when the selection is cleared, so this line would throw.

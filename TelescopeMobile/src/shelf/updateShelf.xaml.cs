@@ -202,7 +202,7 @@ namespace TelescopeMobile.views.shelf
         /// <summary>
         /// Opens the stand portal in the system browser.
         /// </summary>
-        private async void Button_Clicked(object sender, EventArgs e)
+        private async void btn_standPortal_Clicked(object sender, EventArgs e)
         {
             await Browser.OpenAsync("https://stand-portal.example/", BrowserLaunchMode.SystemPreferred);
 
