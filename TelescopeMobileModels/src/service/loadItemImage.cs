@@ -141,17 +141,17 @@ namespace TelescopeMobile.Models.service
         {
             string _imgPath = null;
             var start_path = _node.IndexOf("https://", 0);
-            var end_path = _node.IndexOf(".jpg", 0);
-            var end_path2 = _node.IndexOf(".png", 0);
-            if (end_path == -1)
+            var jpg_end = _node.IndexOf(".jpg", 0);
+            var png_end = _node.IndexOf(".png", 0);
+            if (jpg_end == -1)
             {
                 // If neither extension is present, Substring throws. Callers catch this inside
                 // their try blocks.
-                _imgPath = _node.Substring(start_path, end_path2 - start_path) + ".png";
+                _imgPath = _node.Substring(start_path, png_end - start_path) + ".png";
                 return _imgPath;
             }
 
-            _imgPath = _node.Substring(start_path, end_path - start_path) + ".jpg";
+            _imgPath = _node.Substring(start_path, jpg_end - start_path) + ".jpg";
             return _imgPath;
         }
 
